@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace Obbera.Grids
+{
+    [CreateAssetMenu(menuName = "Obbera/GridMovementConfigs")]
+    public class GridMovementConfigs : ScriptableObject
+    {
+        /// <summary>
+        /// Speed is in cells per second. smoothTime is the SmoothDamp lag in seconds.
+        /// </summary>
+        public float Speed = 5f;
+        public float smoothTime = 0.5f;
+        public Vector2 startDirection = new Vector2(0f, 1f);
+    }
+}

@@ -1,0 +1,13 @@
+using Obbera.InteractableObjects;
+using Obbera.Saving;
+
+namespace Obbera.IcoBitZip.IngameScene.PlayerModule
+{
+    /// <summary>
+    /// Proxy that points to a PlayerBody.
+    /// </summary>
+    public class PlayerHitbox : ProxyFor<PlayerBody>
+    {
+
+    }
+}

@@ -1,0 +1,36 @@
+using Obbera.TelbeDex.Services;
+using Obbera.TelbeDex.Services.Audio;
+using Obbera.TelbeDex.Utils.Extensions;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plays a sound on every button click. The default id is set in Start.
+/// </summary>
+[RequireComponent(typeof(Button))]
+public class OKButtonClickSfx : MonoBehaviour
+{
+    private string soundId;
+
+    private AudioService audioService;
+
+    private void Start()
+    {
+        soundId = "ui-button-negative-click";
+
+        audioService = ServiceManager.Get<AudioService>();
+        GetComponent<Button>().onClick.AddListener(PlaySound);
+    }
+
+    private void PlaySound() {
+        audioService.SoundEffectTriggered(soundId);
+    }
+
+    /// <summary>
+    /// A value set before Start runs is overwritten by the default.
+    /// </summary>
+    public void setSoundId(string soundIdSwitch)
+    {
+        soundId = soundIdSwitch;
+    }
+}

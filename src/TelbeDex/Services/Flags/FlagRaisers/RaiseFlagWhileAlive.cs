@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace Obbera.TelbeDex.Services.Flags.FlagRaisers
+{
+    public class RaiseFlagWhileAlive : MonoBehaviour
+    {
+        private FlagService service;
+        [SerializeField] private string id;
+
+        private void Start()
+        {
+            service = ServiceManager.Get<FlagService>();
+            service.SetFlagToRaisedBy(id, this);
+        }
+
+        private void OnDestroy()
+        {
+            service.SetFlagToLoweredBy(id, this);
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using DG.Tweening;
+using UnityEngine;
+
+namespace Obbera.TelbeDex.Tweens.TweenScripts
+{
+	public class Spin : MonoBehaviour
+	{
+		#region Inspector
+
+		[SerializeField] private bool autoStart = true;
+		[SerializeField] private Mode mode;
+		[SerializeField] private bool loops = true;
+		[SerializeField] private float spin = 360; // Degrees
+		[SerializeField] private Vector3 axis = new Vector3(0, 1, 0);
+		[SerializeField] private float period = 3;
+		[SerializeField] private int loopsBeforeDelay = 2;
+		[SerializeField] private float delay = 3;
+		[SerializeField] private Ease ease = Ease.Linear;
+
+		#endregion
+
+		private Tween tween;
+
+		public enum Mode { Clockwise, CounterClockwise }
+
+		public void Start()
+		{
+			if (autoStart)
+				Rotate();
+		}
+
+		public void Rotate()
+		{
+			// CounterClockwise negates the angle, so a negative spin flips the direction again.
+			float spinSigned = mode == Mode.Clockwise ? spin : -spin;
+
+			Sequence sequence = DOTween.Sequence();
+			// RotateMode.LocalAxisAdd adds the angle to the current local rotation, so a 360 spin
+			// is not collapsed to zero; the inner tween repeats loopsBeforeDelay times per
+			// sequence pass.
+			Tweener spiner = transform.DORotate(axis * spinSigned, period, RotateMode.LocalAxisAdd).SetEase(ease).SetLoops(loopsBeforeDelay);
+			sequence.Append(spiner);
+
+			// -1 makes the sequence repeat forever; otherwise it stops after loopsBeforeDelay
+			// spins.
+			if (loops)
+				sequence.SetLoops(-1);
+
+			this.tween = sequence;
+		}
+
+		private void OnDestroy()
+		{
+			// The sequence is not tied to this object, so it is killed here to stop it touching a
+			// destroyed transform.
+			if (tween != null)
+				tween.Kill();
+		}
+	}
+}
