@@ -1,25 +1,12 @@
 using Obbera.IcoBitZip.Analytics;
-using Obbera.IcoBitZip.Cash;
 using Obbera.IcoBitZip.IngameScene;
 using Obbera.IcoBitZip.Metagame;
 using Obbera.IcoBitZip.Quests;
 using Obbera.IcoBitZip.Save;
-using Obbera.IcoBitZip.UI;
-using Obbera.IcoBitZip.UI.Hud;
-using Obbera.IcoBitZip.UI.Hud.EndGameWindows;
-using Obbera.IcoBitZip.UI.Hud.SideWindows;
-using Obbera.TelbeDex.Cash;
-using Obbera.TelbeDex.Cash.Monetization;
-using Obbera.TelbeDex.Cash.Monetization.Internal;
-using Obbera.TelbeDex.HyperCasual.Analytics;
 using Obbera.TelbeDex.HyperCasual.Services.CasualMatches;
-using Obbera.TelbeDex.HyperCasual.UI.Components;
 using Obbera.TelbeDex.Services;
 using Obbera.TelbeDex.Services.Flags;
 using Obbera.TelbeDex.Services.Flags.Internal;
-using Obbera.TelbeDex.Services.PlayerSettings;
-using Obbera.TelbeDex.Window;
-using Obbera.TelbeDex.Window.Internal;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Obbera.Grids;
@@ -96,6 +83,7 @@ namespace Obbera.IcoBitZip
         private void SetupEvents()
         {
             metagameService.MatchCompleted += OnMatchCompleted;
+            metagameService.MatchStarted += analyticsService.OnMatchStart;
         }
         
 
@@ -115,7 +103,7 @@ namespace Obbera.IcoBitZip
 
         private void OnMatchCompleted(IcoBitZipMatch match)
         {
-            
+            analyticsService.OnMatchOver(match);
         }
     }
 }

@@ -2,8 +2,6 @@ using System;
 using Obbera.IcoBitZip.Save;
 using Obbera.IcoBitZip.Store;
 using Obbera.IcoBitZip.Store.Unlockables;
-using Obbera.IcoBitZip.UI;
-using Obbera.TelbeDex.Serializables;
 using Obbera.TelbeDex.Services;
 using Obbera.TelbeDex.Services.Flags;
 using NaughtyAttributes;

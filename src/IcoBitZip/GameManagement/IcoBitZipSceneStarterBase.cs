@@ -4,7 +4,6 @@ using Obbera.IcoBitZip.IngameScene.Rooms;
 using Obbera.IcoBitZip.Metagame;
 using Obbera.IcoBitZip.Quests;
 using Obbera.IcoBitZip.Save;
-using Obbera.IcoBitZip.Services;
 using Obbera.IcoBitZip.Store;
 using Obbera.TelbeDex.Initialization;
 using Obbera.TelbeDex.Services;

@@ -34,7 +34,7 @@ namespace Obbera.IcoBitZip.IngameScene.PlayerModule
             customizationService.ActiveSkinChanged -= OnSkinChanged;
         }
 
-        private void OnSkinChanged(Unlockables.UnlockableSkin activeSkin)
+        private void OnSkinChanged(Store.Unlockables.UnlockableSkin activeSkin)
         {
             renderer.material = activeSkin.Material;
         }

@@ -1,5 +1,4 @@
 using Obbera.InteractableObjects;
-using Obbera.Saving;
 
 namespace Obbera.IcoBitZip.IngameScene.PlayerModule
 {

@@ -5,7 +5,6 @@ using Obbera.Grids;
 using Obbera.TelbeDex.Services;
 using Obbera.TelbeDex.Utils.Extensions;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Obbera.IcoBitZip.IngameScene.Rooms {
     /// <summary>

@@ -2,9 +2,7 @@ using DG.Tweening;
 using Obbera.TelbeDex.Services;
 using Obbera.TelbeDex.Services.Audio;
 using Obbera.TelbeDex.Services.Popups;
-using Obbera.TelbeDex.Services.Session;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

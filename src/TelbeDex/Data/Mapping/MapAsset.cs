@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Manifest.Database;
-using OdinSerializer;
 using NaughtyAttributes;
 
 namespace Obbera.TelbeDex.Data.Mapping

@@ -5,7 +5,6 @@ using Obbera.TelbeDex.Utils.Extensions;
 using Obbera.TelbeDex.Services.Audio.Bgm;
 using Obbera.TelbeDex.Services.Audio.Sfx;
 using Obbera.TelbeDex.Pooling;
-using MEC;
 using Obbera.TelbeDex.Services;
 using Obbera.TelbeDex.Services.Events;
 

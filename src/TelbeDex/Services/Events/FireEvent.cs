@@ -8,12 +8,10 @@ namespace Obbera.TelbeDex.Services.Events
         [SerializeField] private string eventID;
         [SerializeField] private bool autoFire;
 
-        /// <summary>
-        /// Fires in Start whatever autoFire is set to.
-        /// </summary>
         private void Start()
         {
-            Fire();
+            if (autoFire)
+                Fire();
         }
 
         public void Fire()

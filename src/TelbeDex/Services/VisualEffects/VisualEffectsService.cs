@@ -1,4 +1,3 @@
-using Obbera.TelbeDex.Providers;
 using Obbera.TelbeDex.Utils.Extensions;
 using UnityEngine;
 

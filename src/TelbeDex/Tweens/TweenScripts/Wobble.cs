@@ -1,6 +1,7 @@
 using DG.Tweening;
 using System;
 using UnityEngine;
+using Obbera.TelbeDex.Utils.Extensions;
 
 namespace Obbera.TelbeDex.Tweens.TweenScripts
 {

@@ -1,5 +1,4 @@
 using System;
-using Obbera.TelbeDex.Providers;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,7 +1,6 @@
 using Obbera.TelbeDex.Services.Persistence;
 using Obbera.TelbeDex.Services.Save;
 using Obbera.TelbeDex.Utils.Extensions;
-using OdinSerializer.Serialization;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Obbera.TelbeDex.Pooling;
 using Obbera.TelbeDex.Utils.Extensions;
-using MEC;
 using System;
 using UnityEngine;
 

@@ -1,0 +1,9 @@
+namespace Obbera.IcoBitZip.IngameScene.Rooms {
+    public enum RoomItem {
+        GroundTile,
+        Wall,
+        Door,
+        Piece,
+        SuperPiece
+    }
+}

@@ -1,0 +1,3 @@
+namespace Obbera.IcoBitZip.Quests {
+    public delegate void QuestFunction(IcoBitZipQuest quest);
+}

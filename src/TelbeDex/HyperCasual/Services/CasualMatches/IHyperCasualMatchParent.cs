@@ -1,0 +1,7 @@
+namespace Obbera.TelbeDex.HyperCasual.Services.CasualMatches
+{
+	public interface IHyperCasualMatchParent
+	{
+		void OnCompleted(IHyperCasualMatch match);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Obbera.TelbeDex.Hypercasual.Services.Save
+{
+	public interface IHyperCasualSaveManager<T> where T : IHyperCasualSaveInformation
+	{
+		T GetReadonlySaveData();
+	}
+}
