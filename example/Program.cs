@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using Obbera.IcoBitZip;
-using Obbera.IcoBitZip.IngameScene;
 using Obbera.IcoBitZip.Metagame;
 using Obbera.TelbeDex.Services;
 using Obbera.TelbeDex.Services.Popups;
@@ -46,7 +45,16 @@ namespace Example
                     Console.WriteLine($"? {line}: {e.Message}");
                 }
             }
+            Quit();
             return 0;
+        }
+
+        /// <summary>Closes the game as the player does: OnApplicationQuit, then every object is destroyed.</summary>
+        public static void Quit()
+        {
+            EngineHost.Quit();
+            foreach (var t in Object.FindObjectsOfType<Transform>()) if (t.parent == null) Object.Destroy(t.gameObject);
+            EngineHost.RunFrame(0);
         }
 
         private static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -135,6 +143,8 @@ namespace Example
                 (scene.Player.IsDead ? " DEAD" : "") + (match != null ? $" match score {match.GetScore()}" : " no match"));
             sb.AppendLine($"room {room.gameObject.name} at {room.Position} size {room.Size} door needs {room.Door.Requirement}" +
                 (room.Door.Passed ? " (passed)" : ""));
+            var cam = Camera.main;
+            if (cam != null) sb.AppendLine($"camera over cell {scene.WorldGrid.WorldToGrid(cam.transform.position)} size {cam.orthographicSize:0.0}");
             // Map of the current room and the one above: # wall, o piece, * super piece, D door, @ robot.
             var cells = new Dictionary<Vector2Int, char>();
             foreach (Transform t in Object.FindObjectsOfType<Transform>())

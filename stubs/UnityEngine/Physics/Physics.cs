@@ -98,13 +98,9 @@ namespace UnityEngine
             return list;
         }
 
-        private static bool Overlap(Collider p, Collider q)
-        {
-            p.GetWorldBox(out var pMin, out var pMax);
-            q.GetWorldBox(out var qMin, out var qMax);
-            // Boxes that only touch do not overlap.
-            return pMin.x < qMax.x && qMin.x < pMax.x && pMin.y < qMax.y && qMin.y < pMax.y && pMin.z < qMax.z && qMin.z < pMax.z;
-        }
+        // Boxes that only touch do not overlap.
+        private static bool Overlap(Vector3 pMin, Vector3 pMax, Vector3 qMin, Vector3 qMax) =>
+            pMin.x < qMax.x && qMin.x < pMax.x && pMin.y < qMax.y && qMin.y < pMax.y && pMin.z < qMax.z && qMin.z < pMax.z;
 
         /// <summary>
         /// Run by the engine once a frame after Update: pairs of enabled colliders on different active
@@ -115,12 +111,17 @@ namespace UnityEngine
         internal static void Step()
         {
             var cols = ActiveColliders();
+            int n = cols.Count;
+            // Each box is computed once per step, not once per pair.
+            var min = new Vector3[n];
+            var max = new Vector3[n];
+            for (int i = 0; i < n; i++) cols[i].GetWorldBox(out min[i], out max[i]);
             var now = new HashSet<Pair>();
-            for (int i = 0; i < cols.Count; i++)
-                for (int j = i + 1; j < cols.Count; j++)
+            for (int i = 0; i < n; i++)
+                for (int j = i + 1; j < n; j++)
                 {
                     Collider p = cols[i], q = cols[j];
-                    if ((p.isTrigger || q.isTrigger) && !ReferenceEquals(p.gameObject, q.gameObject) && Overlap(p, q))
+                    if ((p.isTrigger || q.isTrigger) && Overlap(min[i], max[i], min[j], max[j]) && !ReferenceEquals(p.gameObject, q.gameObject))
                         now.Add(new Pair(p, q));
                 }
             var previous = contacts;

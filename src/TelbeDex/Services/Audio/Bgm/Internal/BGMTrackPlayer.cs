@@ -51,7 +51,7 @@ namespace Obbera.TelbeDex.Services.Audio.Bgm.Internal
 			// seconds, fading in takes 0.3 seconds.
 			var remainingFade = 1f - Fade;
 
-			this.LerpOverTime(SetFade, remainingFade * fullFadeDuration, Fade, 1f, OnFinishedFadeIn);
+			activeFadeCoroutine = this.LerpOverTime(SetFade, remainingFade * fullFadeDuration, Fade, 1f, OnFinishedFadeIn);
 		}
 		
 		public void FadeOut()
@@ -60,7 +60,7 @@ namespace Obbera.TelbeDex.Services.Audio.Bgm.Internal
 			var remainingFade = Fade;
 			// Fading out from volume 0.4 takes 0.4 times the full duration; when it finishes, the
 			// player returns to the pool.
-			this.LerpOverTime(SetFade, remainingFade * fullFadeDuration, Fade, 0f, OnFinishedFadeOut);
+			activeFadeCoroutine = this.LerpOverTime(SetFade, remainingFade * fullFadeDuration, Fade, 0f, OnFinishedFadeOut);
 		}
 
 		private void StopAllFades()
