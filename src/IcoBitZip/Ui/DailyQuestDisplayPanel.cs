@@ -119,8 +119,8 @@ namespace Obbera.IcoBitZip.Ui {
             sequence.Append(progressFill.DOFade(0, 0.15f).SetLoops(7, LoopType.Yoyo));
             sequence.AppendCallback(collectParticles.Play);
             // The reward is granted after the particles start, partway through the animation, not
-            // at its end.
-            sequence.AppendCallback(quest.CollectReward);
+            // at its end, unless OK already claimed it meanwhile.
+            sequence.AppendCallback(() => { if (CanCollect) quest.CollectReward(); });
             sequence.AppendInterval(1);
             sequence.Append(content.DOScale(0, 0.5f));
             sequence.OnComplete(OnFinishedCollect);
