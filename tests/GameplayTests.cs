@@ -107,8 +107,8 @@ namespace Tests
 
             Key(KeyCode.UpArrow, 1);
             Assert.Equal(Vector2.up, scene.PlayerBody.Mover.Direction);
-            Assert.Equal((int)(Pos.y - IngameSceneBuilder.PlayerStart.y), scene.Match.GetScore());
-            Assert.True(scene.Match.GetScore() >= 2);
+            Assert.Equal((int)(Pos.y - IngameSceneBuilder.PlayerStart.y), ServiceManager.Get<IcoBitZipMetagameService>().CurrentMatch.GetScore());
+            Assert.True(ServiceManager.Get<IcoBitZipMetagameService>().CurrentMatch.GetScore() >= 2);
         }
 
         [Fact]
@@ -226,12 +226,12 @@ namespace Tests
             // Left along the start row onto the piece at (-3, -2).
             Key(KeyCode.LeftArrow, 1.1f);
             Assert.Equal(1, scene.Player.PieceCount);
-            Assert.Equal(1, scene.Match.GetCollectedOrbs());
+            Assert.Equal(1, ServiceManager.Get<IcoBitZipMetagameService>().CurrentMatch.GetCollectedOrbs());
             Assert.Equal(pieces - 1, Count("Piece"));
 
             Key(KeyCode.P);
             Assert.Equal(11, scene.Player.PieceCount);
-            Assert.Equal(1, scene.Match.GetCollectedOrbs());
+            Assert.Equal(1, ServiceManager.Get<IcoBitZipMetagameService>().CurrentMatch.GetCollectedOrbs());
 
             // Right to column 0, then up through the door of room 0 to the super piece at (0, 11).
             Key(KeyCode.UpArrow, 0.1f);
@@ -239,7 +239,7 @@ namespace Tests
             Assert.Equal(0, scene.PlayerBody.Mover.SnappedGridPos.x);
             Key(KeyCode.UpArrow, 4.5f);
             Assert.False(scene.Player.IsDead);
-            Assert.Equal(1, scene.Match.GetSoftCurrencyAmount());
+            Assert.Equal(1, ServiceManager.Get<IcoBitZipMetagameService>().CurrentMatch.GetSoftCurrencyAmount());
             Assert.Equal(supers - 1, Count("SuperPiece"));
         }
 

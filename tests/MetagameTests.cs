@@ -46,8 +46,8 @@ namespace Tests
         {
             Input.PressKey(KeyCode.RightArrow);
             Program.Frames(30);
-            Scene.Match.RegisterCollectedOrbs(orbs);
-            Scene.Match.RegisterCollectedSuperOrbs(superOrbs);
+            Meta.CurrentMatch.RegisterCollectedOrbs(orbs);
+            Meta.CurrentMatch.RegisterCollectedSuperOrbs(superOrbs);
             if (climb) Input.PressKey(KeyCode.UpArrow);
             for (int f = 0; f < 600 && !Scene.Player.IsDead; f++) Program.Frames(1);
             Assert.True(Scene.Player.IsDead);

@@ -241,9 +241,7 @@ namespace Tests
             Key(KeyCode.RightArrow);
             Until(() => scene.Player.IsDead);
             Run(0.5f);
-            var tail = scene.PlayerBody.Tail;
             Assert.Equal(new[] { new Vector2Int(6, -1), new Vector2Int(5, -1), new Vector2Int(5, -2) }, left.Take(3));
-            Assert.Equal(left.Take(3), tail.Trail);
             for (int i = 0; i < 3; i++)
                 Assert.True(Vector3.Distance(scene.WorldGrid.GridToWorld(left[i]), Find("Segment" + i).transform.position) < 0.01f);
         }

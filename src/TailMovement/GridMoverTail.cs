@@ -17,8 +17,6 @@ namespace Obbera.TailMovement
         private readonly List<Vector2Int> trail = new List<Vector2Int>();
         private Vector3[] velocities;
 
-        public IReadOnlyList<Vector2Int> Trail => trail;
-
         private void Start()
         {
             if (mover == null) mover = GetComponentInParent<GridMover>();

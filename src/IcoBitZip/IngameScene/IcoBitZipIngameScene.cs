@@ -31,7 +31,6 @@ namespace Obbera.IcoBitZip.IngameScene
         public Player Player => player;
         public Room CurrentRoom => roomSpawner.CurrentRoom;
         public Room NextRoom => roomSpawner.NextRoom;
-        public IcoBitZipMatch Match => match;
         public bool HasBegun { get; private set; }
 
         public event Action OnNewRoom;
