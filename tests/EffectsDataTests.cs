@@ -6,7 +6,6 @@ using System.Reflection;
 using DG.Tweening;
 using Obbera.TelbeDex.Data;
 using Obbera.TelbeDex.Data.Mapping;
-using Obbera.TelbeDex.Services;
 using Obbera.TelbeDex.Services.Events;
 using Obbera.TelbeDex.Services.Tutorials;
 using Obbera.TelbeDex.Services.VisualEffects;
@@ -75,16 +74,6 @@ namespace Tests
         [Serializable] public class Named : StringMapping<int> { }
 
         // ---------------------------------------------------------------- helpers
-        static ServiceManager Services(params Service[] prefabs)
-        {
-            var m = Set(new GameObject("ServiceManager").AddComponent<ServiceManager>(), "preset",
-                SO<ServiceManagerPreset>("Preset", "services", prefabs));
-            m.Initialize();
-            return m;
-        }
-
-        static T Svc<T>(params object[] fields) where T : Service => Set(Asset(typeof(T).Name).AddComponent<T>(), fields);
-
         /// <summary>An inspector array of a private nested [Serializable] class, one item per field list.</summary>
         static Array Items(Type owner, string nested, params object[][] items)
         {
@@ -95,9 +84,6 @@ namespace Tests
         }
 
         static object Nested(Type owner, string enumName, int value) => Enum.ToObject(owner.GetNestedType(enumName, BindingFlags.NonPublic), value);
-
-        static void Near(Vector3 want, Vector3 got, float tol = 0.01f) =>
-            Assert.True((want - got).magnitude < tol, $"expected {want}, got {got}");
 
         /// <summary>A VfxService spawned by its manager: BasicPoolableVisualEffect (pool of one, a 0.5 s
         /// CompletionTimer) by type and as "spark"; BasicVisualEffect by type, "spark" too (pooled

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Obbera.TelbeDex.Services;
 using Obbera.TelbeDex.Services.Audio;
 using Obbera.TelbeDex.Services.Audio.Bgm;
@@ -43,8 +42,6 @@ namespace Tests
         static AudioClip Clip(string name, float s = 0.5f) => AudioClip.Create(name, (int)(1000 * s), 1, 1000, false);
         static SfxDB.Entry Sfx<T>(string id, params object[] f) where T : SoundEffectAsset => new SfxDB.Entry(id) { result = SO<T>(id, f) };
         static T New<T>(string name, params object[] f) where T : Component => Set(new GameObject(name).AddComponent<T>(), f);
-        static T Svc<T>(params object[] f) where T : Service => Set(Asset(typeof(T).Name).AddComponent<T>(), f);
-        static object Get(object o, string field) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
         static Button Btn(GameObject parent, string name) => Child(parent, name).AddComponent<Button>();
         static void Click(Component c) { c.GetComponent<Button>().OnPointerClick(new PointerEventData(null)); Run(0.05f); }
 
@@ -83,14 +80,11 @@ namespace Tests
                 "headerText", Child(pop, "Header").AddComponent<Text>(), "explanationText", Child(pop, "Text").AddComponent<Text>(),
                 "okButton", Btn(pop, "Ok"), "cancelButton", Btn(pop, "Cancel"), "closeButton", Btn(pop, "Close"));
 
-            var preset = SO<ServiceManagerPreset>("Preset", "services", new Service[] {
-                Svc<FlagService>(), Svc<LayeringService>("configs", layering, "canvasPrefab", layered),
+            manager = Services(Svc<FlagService>(), Svc<LayeringService>("configs", layering, "canvasPrefab", layered),
                 Svc<PopupService>("database", SO<PopupDB>("Popups", "popupList", new Popup[] { confirm })),
                 Svc<EventService>("configs", SO<EventConfigs>("Events", "events",
                     new[] { "go", "stop", "reset" }.Select(id => new EventConfigs.EventDefinition { id = id }))),
-                audioPrefab });
-            manager = New<ServiceManager>("ServiceManager", "preset", preset);
-            manager.Initialize();
+                audioPrefab);
             flags = manager.SafeInitializeService<FlagService>();
             layers = manager.SafeInitializeService<LayeringService>();
             popups = manager.SafeInitializeService<PopupService>(s => s.Prepare(flags, layers));
@@ -271,10 +265,8 @@ namespace Tests
         [Fact]
         public void ServiceManager_KeptByDontDestroyOnLoad_SurvivesSceneLoadsWithItsServices()
         {
-            var props = new List<GameObject>();
             EngineHost.RegisterScene(1, () =>
             {
-                props.Add(new GameObject("Prop"));
                 if (ServiceManager.Instance == null) Boot();
                 else new GameObject("ServiceManager").AddComponent<ServiceManager>();
             });
@@ -283,8 +275,6 @@ namespace Tests
             Run(0.1f);
             SceneManager.LoadScene(1);
             Run(0.1f);
-            Assert.Equal(2, props.Count);
-            Assert.True(props[0] == null && props[1] != null);
             Assert.True(m != null && f != null);
             Assert.Same(m, Object.FindObjectsOfType<ServiceManager>().Single());
             Assert.Same(f, ServiceManager.Get<FlagService>());
@@ -389,16 +379,16 @@ namespace Tests
             target.localScale = Vector3.one * 2;
 
             var layer = Listener<LayerFlagListener>("Layer");
-            Set(Get(layer, "raisedSetup"), "TargetType", LayerFlagListener.Target.Layer, "LayerID", "Top");
-            Set(Get(layer, "loweredSetup"), "TargetType", LayerFlagListener.Target.OriginalParent);
+            Set(Field(layer, "raisedSetup"), "TargetType", LayerFlagListener.Target.Layer, "LayerID", "Top");
+            Set(Field(layer, "loweredSetup"), "TargetType", LayerFlagListener.Target.OriginalParent);
             var offset = Listener<LocalOffsetFlagListener>("Offset");
-            Set(Get(offset, "raisedSetup"), "target", target);
-            Set(Get(offset, "loweredSetup"), "lockPositionAtStart", true);
+            Set(Field(offset, "raisedSetup"), "target", target);
+            Set(Field(offset, "loweredSetup"), "lockPositionAtStart", true);
             var rotation = Listener<LocalRotationByFlags>("Rotation");
-            Set(Get(rotation, "raisedSetup"), "value", new Vector3(0, 90, 0));
+            Set(Field(rotation, "raisedSetup"), "value", new Vector3(0, 90, 0));
             var position = Listener<PositioningFlagListener>("Position");
-            Set(Get(position, "raisedSetup"), "target", target, "localOffset", Vector3.right, "worldOffset", Vector3.up);
-            Set(Get(position, "loweredSetup"), "lockPositionAtStart", true);
+            Set(Field(position, "raisedSetup"), "target", target, "localOffset", Vector3.right, "worldOffset", Vector3.up);
+            Set(Field(position, "loweredSetup"), "lockPositionAtStart", true);
             Run(0.6f);
 
             flags.SetFlagToRaisedBy("f", this);

@@ -24,7 +24,6 @@ using Obbera.TelbeDex.Services.Persistence;
 using Obbera.TelbeDex.Services.Popups;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -33,25 +32,7 @@ namespace Tests
 {
     public class GameplayTests : EngineTest
     {
-        private static IcoBitZipIngameScene Scene => ServiceManager.Get<IcoBitZipGameService>().ActiveScene;
         private static Vector2 Pos => Scene.PlayerBody.Mover.GridPos;
-        private static IcoBitZipMetagameService Meta => ServiceManager.Get<IcoBitZipMetagameService>();
-
-        private static IcoBitZipIngameScene Load(TouchMode mode = TouchMode.None)
-        {
-            Application.isMobilePlatform = mode != TouchMode.None;
-            IngameSceneBuilder.Register(mode);
-            SceneManager.LoadScene(0);
-            Program.Frames(2);
-            return Scene;
-        }
-
-        /// <summary>Presses a key for one frame, then runs the given seconds.</summary>
-        private static void Key(KeyCode key, float then = 0)
-        {
-            Input.PressKey(key);
-            Program.Frames(1 + Mathf.RoundToInt(then * 60));
-        }
 
         private static string TextOf(Component popup, string name) =>
             popup.GetComponentsInChildren<Text>().First(t => t.gameObject.name == name).text;
@@ -62,7 +43,7 @@ namespace Tests
         [Fact]
         public void StartingTheScene_SpawnsServicesInOrder_BuildsTwoRooms_OpensMenuAndHud_AndKeepsTheRobotStill()
         {
-            var scene = Load();
+            var scene = StartScene();
             var order = new[] { typeof(FlagService), typeof(LayeringService), typeof(PopupService), typeof(EventService),
                 typeof(AudioService), typeof(PlayerPrefsPersistenceService), typeof(IcoBitZipSaveService), typeof(IcoBitZipMetagameService),
                 typeof(IcoBitZipQuestService), typeof(IcoBitZipStoreService), typeof(CustomizationService), typeof(AnalyticsService),
@@ -90,7 +71,7 @@ namespace Tests
         [Fact]
         public void FirstSidewaysKey_BeginsTheMatch_AndTheRobotClimbsAtItsSpeed()
         {
-            var scene = Load();
+            var scene = StartScene();
             var menu = Object.FindObjectOfType<MainMenuUiPopup>();
             Key(KeyCode.LeftArrow);
             Assert.True(scene.HasBegun);
@@ -107,14 +88,14 @@ namespace Tests
 
             Key(KeyCode.UpArrow, 1);
             Assert.Equal(Vector2.up, scene.PlayerBody.Mover.Direction);
-            Assert.Equal((int)(Pos.y - IngameSceneBuilder.PlayerStart.y), ServiceManager.Get<IcoBitZipMetagameService>().CurrentMatch.GetScore());
-            Assert.True(ServiceManager.Get<IcoBitZipMetagameService>().CurrentMatch.GetScore() >= 2);
+            Assert.Equal((int)(Pos.y - IngameSceneBuilder.PlayerStart.y), Meta.CurrentMatch.GetScore());
+            Assert.True(Meta.CurrentMatch.GetScore() >= 2);
         }
 
         [Fact]
         public void KeysAlongTheHeading_OrWhileTheStoreFlagIsRaised_AreIgnored()
         {
-            var scene = Load();
+            var scene = StartScene();
             Key(KeyCode.UpArrow);
             Key(KeyCode.DownArrow);
             Assert.False(scene.HasBegun);
@@ -142,7 +123,7 @@ namespace Tests
         [Fact]
         public void FastSwipe_TurnsTheRobotForOneFrame_ASlowDragDoesNot()
         {
-            var scene = Load(TouchMode.Swipe);
+            var scene = StartScene(TouchMode.Swipe);
             var swipe = scene.PlayerBody.GetComponent<PlayerSwipeInput>();
             var probe = new GameObject("Probe").AddComponent<Probe>();
             probe.Source = () => swipe.Direction;
@@ -163,7 +144,7 @@ namespace Tests
         [Fact]
         public void TapBesideTheRobot_TurnsItThatWay_ButNotWhileAUiObjectIsSelected()
         {
-            var scene = Load(TouchMode.Tap);
+            var scene = StartScene(TouchMode.Tap);
             Vector2 right = Camera.main.WorldToScreenPoint(scene.PlayerBody.transform.position + Vector3.right * 3);
             Input.SetMousePosition(right);
             Program.Click("StoreButton");
@@ -220,18 +201,18 @@ namespace Tests
         [Fact]
         public void Pieces_AddToTheCountAndTheMatch_SuperPiecesAddASuperOrb_AndPAddsTen()
         {
-            var scene = Load();
+            var scene = StartScene();
             int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name + "(Clone)");
             int pieces = Count("Piece"), supers = Count("SuperPiece");
             // Left along the start row onto the piece at (-3, -2).
             Key(KeyCode.LeftArrow, 1.1f);
             Assert.Equal(1, scene.Player.PieceCount);
-            Assert.Equal(1, ServiceManager.Get<IcoBitZipMetagameService>().CurrentMatch.GetCollectedOrbs());
+            Assert.Equal(1, Meta.CurrentMatch.GetCollectedOrbs());
             Assert.Equal(pieces - 1, Count("Piece"));
 
             Key(KeyCode.P);
             Assert.Equal(11, scene.Player.PieceCount);
-            Assert.Equal(1, ServiceManager.Get<IcoBitZipMetagameService>().CurrentMatch.GetCollectedOrbs());
+            Assert.Equal(1, Meta.CurrentMatch.GetCollectedOrbs());
 
             // Right to column 0, then up through the door of room 0 to the super piece at (0, 11).
             Key(KeyCode.UpArrow, 0.1f);
@@ -239,14 +220,14 @@ namespace Tests
             Assert.Equal(0, scene.PlayerBody.Mover.SnappedGridPos.x);
             Key(KeyCode.UpArrow, 4.5f);
             Assert.False(scene.Player.IsDead);
-            Assert.Equal(1, ServiceManager.Get<IcoBitZipMetagameService>().CurrentMatch.GetSoftCurrencyAmount());
+            Assert.Equal(1, Meta.CurrentMatch.GetSoftCurrencyAmount());
             Assert.Equal(supers - 1, Count("SuperPiece"));
         }
 
         [Fact]
         public void Doors_LetThroughWithEnoughPieces_WallsAndShortDoorsKill_ResultsShowKm_AndRetryStartsAgain()
         {
-            var scene = Load();
+            var scene = StartScene();
             Key(KeyCode.P);
             // Right to column 1, then up through the door of room 0 (needs 1).
             Key(KeyCode.RightArrow, 0.3f);
@@ -287,7 +268,7 @@ namespace Tests
         public void Analytics_RecordsTheSession_AndEachMatchStartAndCompletionWithItsScore()
         {
             GameAnalytics.ClearRecord();
-            Load();
+            StartScene();
             Assert.Equal(new[] { "Initialize", "StartSession" }, GameAnalytics.Events);
             Key(KeyCode.RightArrow, 0.3f);
             Key(KeyCode.UpArrow, 3f);

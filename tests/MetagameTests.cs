@@ -1,13 +1,13 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Example;
 using Obbera.IcoBitZip;
 using Obbera.IcoBitZip.Customization;
 using Obbera.IcoBitZip.IngameScene;
 using Obbera.IcoBitZip.IngameScene.PlayerModule;
 using Obbera.IcoBitZip.IngameScene.Ui;
-using Obbera.IcoBitZip.Metagame;
 using Obbera.IcoBitZip.Quests;
 using Obbera.IcoBitZip.Save;
 using Obbera.IcoBitZip.Store;
@@ -18,7 +18,6 @@ using Obbera.TelbeDex.Services.Persistence;
 using Obbera.TelbeDex.Services.Stores;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -28,16 +27,14 @@ namespace Tests
     /// <summary>Scores, currency and save (J8, issue 5), the daily quest (J9), the store and skins (J10).</summary>
     public class MetagameTests : EngineTest
     {
-        private static T Svc<T>() where T : Service => ServiceManager.Get<T>();
-        private static IcoBitZipIngameScene Scene => Svc<IcoBitZipGameService>().ActiveScene;
-        private static IcoBitZipMetagameService Meta => Svc<IcoBitZipMetagameService>();
-        private static IcoBitZipQuest Quest => Svc<IcoBitZipQuestService>().DailyQuest;
+        private static T Get<T>() where T : Service => ServiceManager.Get<T>();
+        private static IcoBitZipQuest Quest => Get<IcoBitZipQuestService>().DailyQuest;
 
-        private static void StartGame()
+        /// <summary>The quest and save read the local date: wait out the last half minute of a day so it cannot change mid-test.</summary>
+        public MetagameTests()
         {
-            IngameSceneBuilder.Register();
-            SceneManager.LoadScene(0);
-            Program.Frames(2);
+            var left = DateTime.Today.AddDays(1) - DateTime.Now;
+            if (left < TimeSpan.FromSeconds(30)) Thread.Sleep(left + TimeSpan.FromSeconds(1));
         }
 
         /// <summary>Turns right, credits the orbs the pieces would give, then (climb) turns up into the
@@ -49,8 +46,7 @@ namespace Tests
             Meta.CurrentMatch.RegisterCollectedOrbs(orbs);
             Meta.CurrentMatch.RegisterCollectedSuperOrbs(superOrbs);
             if (climb) Input.PressKey(KeyCode.UpArrow);
-            for (int f = 0; f < 600 && !Scene.Player.IsDead; f++) Program.Frames(1);
-            Assert.True(Scene.Player.IsDead);
+            Until(() => Scene.Player.IsDead, 10);
         }
 
         private static string Text(string name) => Object.FindObjectsOfType<Text>().First(t => t.name == name).text;
@@ -70,7 +66,7 @@ namespace Tests
 
         // ------------------------------------------------------------------ issue 5 / J8: the save service
         [Fact]
-        public void SavedSectionsComeBackInFreshServices()
+        public void SavedSectionsComeBackInFreshServices_AndDebugButtonsResetThemAndSaveAHighScore()
         {
             var save = FreshSave();
             var day = new DateTime(2024, 3, 9);
@@ -89,27 +85,17 @@ namespace Tests
             Assert.Equal((day, 12, true), (quest.questDate.Value, quest.questOrbs, quest.wasCollected));
             Assert.Equal(new[] { "skin-gold" }, SavedStore(again).AllUnlockedItems);
             Assert.Equal("skin-gold", data.CustomizationData.activeSkinId);
-        }
 
-        [Fact]
-        public void DebugButtonsResetToDefaultsAndSaveHighScore()
-        {
-            var save = FreshSave();
-            save.OnNewHighScore(42);
-            save.OnCoinsUpdated(17);
-            save.OnQuestDataUpdated(new IcoBitZipQuestService.Data { dailyQuest = new IcoBitZipQuest.Data(new DateTime(2024, 3, 9), 12, true) });
-            save.OnCustomizationDataUpdated(new CustomizationService.SaveData { activeSkinId = "skin-gold" });
-
-            Button(save, "DebugResetData");
-            var again = FreshSave();
-            var data = again.GetReadonlySaveData();
+            Button(again, "DebugResetData");
+            var reset = FreshSave();
+            data = reset.GetReadonlySaveData();
             Assert.Equal((0, 0, ""), (data.HighScore, data.Currency, data.CustomizationData.activeSkinId));
-            var quest = data.QuestData.dailyQuest;
+            quest = data.QuestData.dailyQuest;
             Assert.Equal((DateTime.Today, 0, false), (quest.questDate.Value, quest.questOrbs, quest.wasCollected));
-            Assert.Empty(SavedStore(again).AllUnlockedItems);
+            Assert.Empty(SavedStore(reset).AllUnlockedItems);
 
-            again.debugHighScoreToSave = 77;
-            Button(again, "DebugSaveNewHighScore");
+            reset.debugHighScoreToSave = 77;
+            Button(reset, "DebugSaveNewHighScore");
             Assert.Equal(77, Saved().HighScore);
         }
 
@@ -121,7 +107,7 @@ namespace Tests
         [Fact]
         public void MatchEndRaisesBeatenHighScoreAndCurrencyShownOnNextStart()
         {
-            StartGame();
+            StartScene();
             PlayMatch(0, 3, climb: true);
             Assert.Equal(("6", "3"), (Text("HighScore"), Text("Currency")));
             Assert.Equal("New record!", Text("NewRecord"));
@@ -134,7 +120,7 @@ namespace Tests
             Assert.DoesNotContain(Object.FindObjectsOfType<Text>(), t => t.name == "NewRecord");
 
             EngineHost.Reset();
-            StartGame();
+            StartScene();
             Assert.Equal(("6", "5"), (Text("HighScore"), Text("Currency")));
         }
 
@@ -142,7 +128,7 @@ namespace Tests
         [Fact]
         public void MatchOrbsAddUpAndResultPanelCollectsPrizeOnce()
         {
-            StartGame();
+            StartScene();
             int completed = 0, collected = 0;
             Quest.Completed += _ => completed++;
             Quest.Collected += _ => collected++;
@@ -155,7 +141,7 @@ namespace Tests
 
             PlayMatch(15, 0, climb: false);
             Assert.Equal(1, completed);
-            var flags = Svc<FlagService>();
+            var flags = Get<FlagService>();
             Run(1);
             Assert.True(flags.IsRaised("quest-collecting"));
             Assert.Equal("30/30", Text("Progress"));
@@ -178,17 +164,18 @@ namespace Tests
         [Fact]
         public void QuestPopupOkPaysPrizeOnceAndCountsDownToReset()
         {
-            StartGame();
+            StartScene();
             Quest.OnOrbsCollected(30);
+            var midnight = DateTime.Today.AddDays(1);
+            var before = DateTime.Now;
             Program.Click("QuestButton");
-            var left = DateTime.Today.AddDays(1) - DateTime.Now;
             var shown = Text("Cooldown").Substring("RENOVA EM ".Length).Split(':').Select(int.Parse).ToArray();
-            Assert.InRange(new TimeSpan(shown[0], shown[1], shown[2]).TotalSeconds, left.TotalSeconds - 5, left.TotalSeconds + 1);
+            var after = DateTime.Now;
+            Assert.InRange(new TimeSpan(shown[0], shown[1], shown[2]).TotalSeconds, (midnight - after).TotalSeconds - 1, (midnight - before).TotalSeconds);
 
             int collectedShown = 0;
             var panel = Object.FindObjectsOfType<QuestPopup>()[0].GetComponentInChildren<DailyQuestDisplayPanel>();
-            ((UnityEvent)typeof(DailyQuestDisplayPanel).GetField("QuestCollectedInstant", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(panel)).AddListener(() => collectedShown++);
+            ((UnityEvent)Field(panel, "QuestCollectedInstant")).AddListener(() => collectedShown++);
             Program.Click("OkButton");
             Assert.Equal((25, 1), (Meta.Currency, collectedShown));
             Assert.True(Playing("ingame-victory"));
@@ -206,7 +193,7 @@ namespace Tests
             var save = FreshSave();
             save.OnQuestDataUpdated(new IcoBitZipQuestService.Data { dailyQuest = new IcoBitZipQuest.Data(DateTime.Today.AddDays(-1), 35, true) });
             EngineHost.Reset();
-            StartGame();
+            StartScene();
             Assert.Equal((0, false), (Quest.CollectedOrbs, Quest.WasCollected));
             var quest = Saved().QuestData.dailyQuest;
             Assert.Equal((DateTime.Today, 0, false), (quest.questDate.Value, quest.questOrbs, quest.wasCollected));
@@ -221,7 +208,7 @@ namespace Tests
         [Fact]
         public void StoreBuysSkinSpendsCurrencyEquipsAndSaves()
         {
-            StartGame();
+            StartScene();
             Meta.GainCurrency(12);
             Program.Click("StoreButton");
             Assert.Equal(3, Object.FindObjectsOfType<SkinButton>().Length);
@@ -229,31 +216,31 @@ namespace Tests
             Program.Click("SkinButton(Clone)", 2); // gold, 10
             Assert.Equal(2, Meta.Currency);
             Assert.True(Playing("store-skin-bought"));
-            Assert.Equal("skin-gold", Svc<CustomizationService>().ActiveSkin.Id);
+            Assert.Equal("skin-gold", Get<CustomizationService>().ActiveSkin.Id);
             Assert.Equal(Color.yellow, RobotColor);
             var saved = Saved();
             Assert.Equal((2, "skin-gold"), (saved.Currency, saved.CustomizationData.activeSkinId));
             Assert.Contains("skin-gold", SavedStore(FreshSave()).AllUnlockedItems);
 
             EngineHost.Reset();
-            StartGame();
-            Assert.True(Svc<IcoBitZipStoreService>().GetSkinById("skin-gold").IsUnlocked);
+            StartScene();
+            Assert.True(Get<IcoBitZipStoreService>().GetSkinById("skin-gold").IsUnlocked);
             Assert.Equal(Color.yellow, RobotColor);
         }
 
         [Fact]
         public void StoreRefusesTooDearSkinEquipsOwnedOneAndSlidesOutOnClose()
         {
-            StartGame();
+            StartScene();
             Meta.GainCurrency(12);
             Program.Click("StoreButton");
-            var flags = Svc<FlagService>();
+            var flags = Get<FlagService>();
             Assert.True(flags.IsRaised("ui-store-open"));
             Program.Click("SkinButton(Clone)", 2);
             Program.Click("SkinButton(Clone)", 3); // neon, 25
             Assert.True(Playing("ui-button-invalid-action"));
-            Assert.Equal((2, false, "skin-gold"), (Meta.Currency, Svc<IcoBitZipStoreService>().GetSkinById("skin-neon").IsUnlocked,
-                Svc<CustomizationService>().ActiveSkin.Id));
+            Assert.Equal((2, false, "skin-gold"), (Meta.Currency, Get<IcoBitZipStoreService>().GetSkinById("skin-neon").IsUnlocked,
+                Get<CustomizationService>().ActiveSkin.Id));
 
             Program.Click("SkinButton(Clone)", 1); // classic, owned
             Assert.Equal((2, "skin-classic"), (Meta.Currency, Saved().CustomizationData.activeSkinId));

@@ -11,7 +11,6 @@ using Obbera.IcoBitZip.IngameScene.Vfx;
 using Obbera.TelbeDex.Services;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -24,27 +23,6 @@ namespace Tests
         private IcoBitZipIngameScene scene;
         private GridMover Mover => scene.PlayerBody.Mover;
         private Vector2Int Cell => Mover.SnappedGridPos;
-
-        /// <summary>Builds the example scene; tweak runs before Start, as an edited scene would be.</summary>
-        private void Load(Action<IcoBitZipIngameScene> tweak = null)
-        {
-            IngameSceneBuilder.Register();
-            SceneManager.LoadScene(0);
-            scene = Object.FindObjectOfType<IcoBitZipIngameScene>();
-            tweak?.Invoke(scene);
-            Program.Frames(2);
-        }
-
-        private static void Key(KeyCode key) { Input.PressKey(key); Program.Frames(1); }
-
-        private void Until(Func<bool> done, float seconds = 5)
-        {
-            for (int f = 0; !done(); f++)
-            {
-                Assert.True(f < seconds * 60, "timed out");
-                Program.Frames(1);
-            }
-        }
 
         private bool Wall(Vector2Int c) => Object.FindObjectsOfType<Wall>().Any(w => scene.WorldGrid.WorldToGridSnapped(w.transform.position) == c);
 
@@ -77,7 +55,7 @@ namespace Tests
         [Fact]
         public void Climbing_BuildsRoomsAhead_FromQueueThenPool_RisingFromBelow_KeepingFive()
         {
-            Load();
+            scene = StartScene();
             Assert.Equal(new[] { "Room0", "Room1" }, Object.FindObjectsOfType<Room>().Select(r => r.name).OrderBy(n => n));
             int newRooms = 0;
             scene.OnNewRoom += () => newRooms++;
@@ -114,10 +92,9 @@ namespace Tests
             for (int x = 0; x < 10; x++)
                 for (int y = 0; y < 8; y++) narrow.SetPixel(x, y, Color.white);
             ParticleSystem next = null;
-            Load(s =>
+            scene = StartScene(tweak: s =>
             {
-                var configs = (RoomSpawner.Configs)typeof(IcoBitZipIngameScene).GetField("roomConfigs",
-                    System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(s);
+                var configs = (RoomSpawner.Configs)Field(s, "roomConfigs");
                 var asset = IngameSceneBuilder.SO<RoomDefinitionAsset>("narrow", "texture", narrow, "preset", configs.roomQueue[0].preset);
                 asset.Load();
                 configs.roomQueue[1] = asset;
@@ -151,7 +128,7 @@ namespace Tests
         [Fact]
         public void Load_MapsExactColoursToCells_InsideAWallRing_WithTheNamedRequirement()
         {
-            Load();
+            scene = StartScene();
             var tex = new Texture2D(4, 6) { name = "room #4#" };
             for (int x = 0; x < 4; x++)
                 for (int y = 0; y < 6; y++) tex.SetPixel(x, y, Color.white);
@@ -201,7 +178,7 @@ namespace Tests
         [Fact]
         public void Turns_TurnTheRobot_AndLeadTheTutorialArrows()
         {
-            Load();
+            scene = StartScene();
             var robot = Find("Robot").transform;
             var arrows = new[] { "up", "down", "left", "right" }.Select(d => Find("Arrow " + d).GetComponent<Renderer>().material).ToArray();
             Color Emission(int i) => arrows[i].GetColor("_EmissionColor");
@@ -231,7 +208,7 @@ namespace Tests
         [Fact]
         public void TailSegments_SettleOnTheLastCellsLeft()
         {
-            Load();
+            scene = StartScene();
             var left = new List<Vector2Int>();
             Mover.GridPosChanged += (prev, cur) => left.Insert(0, prev);
             Key(KeyCode.RightArrow);
@@ -249,16 +226,13 @@ namespace Tests
         [Fact]
         public void PlayerEvents_FireOnStartCollectSpendAndDeath_AndTheCounterShowsAndFades()
         {
-            Load();
+            scene = StartScene();
             var fired = new List<string>();
             foreach (var (obj, names) in new (Component, string[])[] {
                 (scene.PlayerBody, new[] { "PieceCountUp", "PieceCountDown", "Dead" }),
                 (Object.FindObjectOfType<PlayerTriggers>(), new[] { "Dead", "StartedMoving", "PieceCollect", "PieceSpend" }) })
                 foreach (var n in names)
-                {
-                    var e = (UnityEvent)obj.GetType().GetField(n, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(obj);
-                    e.AddListener(() => fired.Add(obj.GetType().Name + "." + n));
-                }
+                    ((UnityEvent)Field(obj, n)).AddListener(() => fired.Add(obj.GetType().Name + "." + n));
             var counter = Find("PieceCounter");
             var group = counter.GetComponent<CanvasGroup>();
 

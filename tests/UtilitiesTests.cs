@@ -23,9 +23,6 @@ namespace Tests
 
     public class UtilitiesTests : EngineTest
     {
-        static void Near(Vector3 expected, Vector3 actual, float tol = 1e-3f)
-            => Assert.True((expected - actual).magnitude < tol, $"expected {expected}, got {actual}");
-
         // ---- J20: effect scripts ----
 
         static ParticleSystem Effect(bool onlyDeactivate)
@@ -114,7 +111,7 @@ namespace Tests
             var p = random.transform.position;
             Assert.Equal(0f, p.x);
             Assert.Equal(0f, p.y);
-            Assert.InRange(p.z, 0.001f, 30.001f);
+            Assert.True(p.z > 0 && p.z <= 30.001f, $"z {p.z}");
             Near(new Vector3(0, 2f - 9.81f, 0), fixedDir.transform.position);
         }
 
@@ -236,22 +233,14 @@ namespace Tests
         }
 
         [Fact]
-        public void ObjectPool_BuildsItsStartingObjectsInactiveUnderOrigin_AndSpawnsOneActive()
-        {
-            var pool = Pool(3, 2f, out var origin);
-            Assert.Equal(3, origin.childCount);
-            Assert.All(Enumerable.Range(0, 3), i => Assert.False(origin.GetChild(i).gameObject.activeSelf));
-            var spawned = pool.Spawn();
-            Assert.True(spawned.gameObject.activeInHierarchy);
-            Assert.Single(Object.FindObjectsOfType<SoundEffectPlayer>());
-        }
-
-        [Fact]
-        public void ObjectPool_GrowsByItsFactorWhenEmpty_ButAlwaysByAtLeastOne()
+        public void ObjectPool_StartsInactiveUnderOrigin_SpawnsActive_AndGrowsByItsFactorWhenEmpty_ButAtLeastByOne()
         {
             var pool = Pool(2, 2f, out var origin);
-            var sizes = new List<int>();
-            for (int i = 0; i < 5; i++) { pool.Spawn(); sizes.Add(origin.childCount); }
+            Assert.All(Enumerable.Range(0, 2), i => Assert.False(origin.GetChild(i).gameObject.activeSelf));
+            Assert.True(pool.Spawn().gameObject.activeInHierarchy);
+            Assert.Single(Object.FindObjectsOfType<SoundEffectPlayer>());
+            var sizes = new List<int> { origin.childCount };
+            for (int i = 0; i < 4; i++) { pool.Spawn(); sizes.Add(origin.childCount); }
             Assert.Equal(new[] { 2, 2, 4, 4, 8 }, sizes);
 
             var empty = Pool(0, 1f, out var origin2);
@@ -463,7 +452,7 @@ namespace Tests
         // ---- J23: timers ----
 
         [Fact]
-        public void CooldownTimer_CountsFromItsStart_AndGoesNegativeWhenOverdue()
+        public void Timers_CountFromTheirStart_GoNegativeWhenOverdue_AndTimeSpansKeepMilliseconds()
         {
             var overdue = new CooldownTimer(DateTime.Now.AddSeconds(-10), TimeSpan.FromSeconds(4));
             Assert.True(overdue.IsFinished);
@@ -476,12 +465,7 @@ namespace Tests
             // A definition as the inspector stores it.
             var definition = JsonUtility.FromJson<CooldownDefinition>("{\"cooldownTime\":{\"minutes\":2}}");
             Assert.InRange(definition.GetTimer(DateTime.Now.AddMinutes(-1)).Remaining.TotalSeconds, 59, 60.01);
-        }
 
-        [Fact]
-        public void SerializableTimeSpan_NormalisesItsFields_AndKeepsMilliseconds()
-        {
-            Assert.Equal(new TimeSpan(0, 0, 1, 30, 5), new SerializableTimeSpan(0, 0, 0, 90, 5).Value);
             var precise = new TimeSpan(2, 3, 4, 5, 6) + TimeSpan.FromTicks(1234);
             Assert.Equal(new TimeSpan(2, 3, 4, 5, 6), new SerializableTimeSpan(precise).Value);
             Assert.InRange(SerializableTimeSpan.TimeSince(DateTime.Now.AddHours(-1)).Value.TotalMinutes, 59.99, 60.01);

@@ -125,7 +125,7 @@ namespace DG.Tweening
 
         public static Sequence Append(this Sequence s, Tween t)
         {
-            s?.AddTween(t, false);
+            s?.AddTween(t);
             return s;
         }
 
@@ -166,11 +166,11 @@ namespace DG.Tweening
         static Tweener Alpha(Func<float> get, Action<float> set, float end, float duration, UnityEngine.Object target) =>
             new TweenerCore<float>(get, set, end, duration, Lerps.Float, (a, b) => a + b, target);
 
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
-            V3(() => target.position, v => target.position = v, endValue, duration, target, snapping);
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) =>
+            V3(() => target.position, v => target.position = v, endValue, duration, target);
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
-            V3(() => target.localPosition, v => target.localPosition = v, endValue, duration, target, snapping);
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
+            V3(() => target.localPosition, v => target.localPosition = v, endValue, duration, target);
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
             V3(() => target.localScale, v => target.localScale = v, endValue, duration, target);
@@ -179,8 +179,8 @@ namespace DG.Tweening
             target.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
         // Scales out by punch and back to the start size.
-        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10,
-            float elasticity = 1f) =>
+        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato,
+            float elasticity) =>
             new TweenerCore<Vector3>(() => target.localScale, v => target.localScale = v, punch, duration,
                 (s, p, e) => s + p * Lerps.Punch(e, vibrato, elasticity), null, target);
 
@@ -197,17 +197,12 @@ namespace DG.Tweening
         {
             switch (mode)
             {
-                case RotateMode.FastBeyond360:
-                    // Euler angles run the whole way, so 360 is a full turn.
-                    return V3(() => get().eulerAngles, v => set(Quaternion.Euler(v)), euler, duration, target);
-                case RotateMode.WorldAxisAdd:
                 case RotateMode.LocalAxisAdd:
-                    // Adds euler to the start rotation, around local (rotation * add) or world axes.
+                    // Adds euler to the start rotation, around local axes (rotation * add).
                     Quaternion baseRot = Quaternion.identity;
-                    bool local = mode == RotateMode.LocalAxisAdd;
                     return new TweenerCore<Vector3>(
                         () => { baseRot = get(); return Vector3.zero; },
-                        v => set(local ? baseRot * Quaternion.Euler(v) : Quaternion.Euler(v) * baseRot),
+                        v => set(baseRot * Quaternion.Euler(v)),
                         euler, duration, Lerps.V3, (a, b) => a + b, target);
                 default:
                     // Shortest way from the current rotation to the target one.
@@ -216,12 +211,8 @@ namespace DG.Tweening
             }
         }
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration,
-            bool snapping = false) =>
-            new TweenerCore<Vector2>(() => target.anchoredPosition,
-                snapping
-                    ? v => target.anchoredPosition = new Vector2((float)Math.Round(v.x), (float)Math.Round(v.y))
-                    : v => target.anchoredPosition = v,
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration) =>
+            new TweenerCore<Vector2>(() => target.anchoredPosition, v => target.anchoredPosition = v,
                 endValue, duration, Lerps.V2, (a, b) => a + b, target);
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration) =>

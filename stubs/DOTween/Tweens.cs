@@ -103,7 +103,6 @@ namespace DG.Tweening
             if (f > 1f) f = 1f;
             if (loopType == LoopType.Yoyo && (loop & 1) == 1) f = 1f - f;
             float e = Eased(f);
-            if (loopType == LoopType.Incremental) e += loop;
             if (!TargetDead) Apply(e);
         }
 
@@ -167,15 +166,14 @@ namespace DG.Tweening
 
         internal Sequence() { ease = Ease.Linear; }
 
-        internal void AddTween(Tween t, bool prepend)
+        internal void AddTween(Tween t)
         {
             if (t == null || t == this || t.parent != null || !t.active) return;
             t.parent = this;
             if (t.loops < 0) t.loops = 1; // endless loops are not allowed inside a sequence
             float len = (float)t.FullDuration;
-            if (prepend) Shift(len);
-            entries.Add(new Entry { at = prepend ? 0 : duration, tween = t });
-            if (!prepend) duration += len;
+            entries.Add(new Entry { at = duration, tween = t });
+            duration += len;
         }
 
         internal void AddCallback(TweenCallback cb)

@@ -7,8 +7,7 @@ namespace NaughtyAttributes
     [AttributeUsage(AttributeTargets.Method)]
     public class ButtonAttribute : Attribute
     {
-        public string Text { get; }
-        public ButtonAttribute(string text = null) { Text = text; }
+        public ButtonAttribute(string text = null) { }
     }
 
     [AttributeUsage(AttributeTargets.Property)]
@@ -18,24 +17,17 @@ namespace NaughtyAttributes
     public class ReadOnlyAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class RequiredAttribute : Attribute
-    {
-        public string Message { get; }
-        public RequiredAttribute(string message = null) { Message = message; }
-    }
+    public class RequiredAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
     public class ShowIfAttribute : Attribute
     {
-        public string Condition { get; }
-        public ShowIfAttribute(string condition) { Condition = condition; }
+        public ShowIfAttribute(string condition) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class SliderAttribute : Attribute
     {
-        public float MinValue { get; }
-        public float MaxValue { get; }
-        public SliderAttribute(float minValue, float maxValue) { MinValue = minValue; MaxValue = maxValue; }
+        public SliderAttribute(float minValue, float maxValue) { }
     }
 }

@@ -83,7 +83,7 @@ namespace UnityEngine
             }
         }
 
-        internal static T Instantiate<T>(T original, Transform parent, bool worldStays, bool pose, Vector3 pos, Quaternion rot) where T : Object
+        internal static T Instantiate<T>(T original, Transform parent, bool worldStays) where T : Object
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -110,7 +110,6 @@ namespace UnityEngine
             var t = root.tr;
             if (parent is null || worldStays) { t.lp = src.tr.position; t.lr = src.tr.rotation; t.ls = src.tr.lossyScale; }
             if (!(parent is null)) t.Relink(parent, worldStays);
-            if (pose) { t.position = pos; t.rotation = rot; }
             SetAsset(root, !(parent is null) && parent.go.isAsset);
             if (!root.isAsset && root.activeInHierarchy) EngineHost.ActivateTree(root);
             return (T)map[original];

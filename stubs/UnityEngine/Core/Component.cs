@@ -18,11 +18,8 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         internal override string GetName() => go is null ? objName : go.name;
         internal override void SetName(string value) { if (go is null) objName = value; else go.name = value; }
-        public bool CompareTag(string tag) => go.CompareTag(tag);
 
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);

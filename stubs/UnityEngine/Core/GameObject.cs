@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool active = true, isAsset, persistent;
         internal Transform tr;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             objName = name;
@@ -19,15 +18,10 @@ namespace UnityEngine
             components.Add(tr);
             EngineHost.Register(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         public Transform transform => tr;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string tag) => this.tag == tag;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (tr.parentT is null || tr.parentT.go.activeInHierarchy);
 
@@ -88,12 +82,6 @@ namespace UnityEngine
             foreach (var c in components) if (c is T x) return x;
             return default;
         }
-        public T[] GetComponents<T>()
-        {
-            var l = new List<T>();
-            foreach (var c in components) if (c is T x) l.Add(x);
-            return l.ToArray();
-        }
         /// <summary>This object or the nearest parent with a T; inactive objects are skipped unless asked.</summary>
         public T GetComponentInParent<T>(bool includeInactive = false)
         {
@@ -121,9 +109,6 @@ namespace UnityEngine
             foreach (var ch in g.tr.children) Collect(ch.go, includeInactive, l);
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         /// <summary>Calls methodName (private or public; with one fitting parameter, or none) on every
         /// component of this object. Inactive objects and assets get nothing.</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     /// <summary>Base of all engine objects: a name, Unity's null rule (a destroyed object equals
-    /// null and is false as a bool), Destroy at the end of the frame, Instantiate as a deep copy.</summary>
+    /// null), Destroy at the end of the frame, Instantiate as a deep copy.</summary>
     public class Object
     {
         internal string objName = "";
@@ -22,7 +22,6 @@ namespace UnityEngine
             return la && lb ? ReferenceEquals(a, b) : la == lb;
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => Alive(o);
         public override bool Equals(object other) => ReferenceEquals(this, other);
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => Alive(this) ? name + " (" + GetType().FullName + ")" : "null";
@@ -45,15 +44,9 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object
-            => Cloner.Instantiate(original, null, true, false, default, default);
+            => Cloner.Instantiate(original, null, true);
         public static T Instantiate<T>(T original, Transform parent) where T : Object
-            => Cloner.Instantiate(original, parent, false, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-            => Cloner.Instantiate(original, parent, instantiateInWorldSpace, false, default, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => Cloner.Instantiate(original, null, true, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => Cloner.Instantiate(original, parent, false, true, position, rotation);
+            => Cloner.Instantiate(original, parent, false);
 
         /// <summary>First object of type T on an active, non-asset GameObject, or null.</summary>
         public static T FindObjectOfType<T>() where T : Object

@@ -7,10 +7,9 @@ namespace UnityEngine
     /// <summary>Frame clock, advanced by EngineHost.RunFrame.</summary>
     public static class Time
     {
-        internal static double exactTime, exactUnscaled;
+        internal static double exactTime;
         /// <summary>Scaled seconds since the start (sum of deltaTime).</summary>
         public static float time => (float)exactTime;
-        public static float unscaledTime => (float)exactUnscaled;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
@@ -22,11 +21,10 @@ namespace UnityEngine
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             exactTime += deltaTime;
-            exactUnscaled += dt;
         }
         internal static void Reset()
         {
-            exactTime = exactUnscaled = 0;
+            exactTime = 0;
             deltaTime = unscaledDeltaTime = 0;
             timeScale = 1f;
             frameCount = 0;

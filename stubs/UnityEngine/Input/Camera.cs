@@ -21,7 +21,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         private float? aspectOverride;
 
         /// <summary>Screen.width / Screen.height unless set.</summary>
@@ -30,7 +29,6 @@ namespace UnityEngine
             get => aspectOverride ?? (Screen.height > 0 ? (float)Screen.width / Screen.height : 1f);
             set => aspectOverride = value;
         }
-        public void ResetAspect() { aspectOverride = null; }
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera", or null.</summary>
         public static Camera main
@@ -67,14 +65,6 @@ namespace UnityEngine
             var h1 = HalfExtents(1f);
             var dir = rot * new Vector3(ndc.x * h1.x, ndc.y * h1.y, 1f);
             return new Ray(transform.position + dir * nearClipPlane, dir);
-        }
-
-        /// <summary>pos.z is the distance in front of the camera.</summary>
-        public Vector3 ScreenToWorldPoint(Vector3 pos)
-        {
-            var ndc = ToNdc(pos);
-            var half = HalfExtents(pos.z);
-            return transform.position + transform.rotation * new Vector3(ndc.x * half.x, ndc.y * half.y, pos.z);
         }
 
         /// <summary>Pixel position; z is the distance in front of the camera.</summary>

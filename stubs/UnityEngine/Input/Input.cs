@@ -2,7 +2,7 @@
 //
 // Host-facing API (input is fed by the host between frames, read by the game during the frame):
 //   Input.SetKey(KeyCode key, bool held)      hold/release a key; GetKeyDown is true for the first frame
-//                                              it is held, GetKeyUp for the frame it is released.
+//                                              it is held.
 //   Input.PressKey(KeyCode key)               GetKeyDown and GetKey true for the next frame only
 //                                              (the key is released again after that frame).
 //   Input.SetMouse(int button, bool held)     same edges for mouse buttons 0 (left), 1 (right), 2 (middle).
@@ -21,7 +21,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -51,11 +50,9 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
         public static Touch[] touches => (Touch[])touchArray.Clone();
         public static int touchCount => touchArray.Length;
-        public static Touch GetTouch(int index) => touchArray[index];
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => held.Contains(MouseKey(button));
         public static bool GetMouseButtonDown(int button) => down.Contains(MouseKey(button));
         public static bool GetMouseButtonUp(int button) => up.Contains(MouseKey(button));

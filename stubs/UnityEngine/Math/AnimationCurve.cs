@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's AnimationCurve and Keyframe (Unity engine is not available here).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -22,21 +21,11 @@ namespace UnityEngine
         public AnimationCurve(params Keyframe[] keys) { this.keys = Sort(keys ?? new Keyframe[0]); }
         public AnimationCurve() : this(new Keyframe[0]) { }
 
-        public int length => keys.Length;
-        public Keyframe this[int i] => keys[i];
-
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
             float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public int AddKey(float time, float value)
-        {
-            var list = new List<Keyframe>(keys) { new Keyframe(time, value) };
-            keys = Sort(list.ToArray());
-            return Array.FindIndex(keys, k => k.time == time);
         }
 
         public float Evaluate(float time)

@@ -8,7 +8,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         /// <summary>Length in seconds: samples / frequency.</summary>
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
@@ -17,7 +16,7 @@ namespace UnityEngine
         {
             if (lengthSamples < 0 || channels <= 0 || frequency <= 0)
                 throw new ArgumentException("AudioClip.Create: invalid length, channels or frequency");
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 

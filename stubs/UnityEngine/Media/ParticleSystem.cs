@@ -28,23 +28,11 @@ namespace UnityEngine
 
         /// <summary>True while emitting: from Play until Stop or the end of a non-looping duration.</summary>
         public bool isPlaying => played && Time.time < EmissionEnd;
-        public bool isStopped => !IsAlive(false);
 
-        public void Play() => Play(true);
-        public void Play(bool withChildren)
-        {
-            if (withChildren) { foreach (var ps in Family()) ps.PlaySelf(); }
-            else PlaySelf();
-        }
+        public void Play() { foreach (var ps in Family()) ps.PlaySelf(); }
 
-        public void Stop() => Stop(true);
-        public void Stop(bool withChildren)
-        {
-            if (withChildren) { foreach (var ps in Family()) ps.StopSelf(); }
-            else StopSelf();
-        }
+        public void Stop() { foreach (var ps in Family()) ps.StopSelf(); }
 
-        public bool IsAlive() => IsAlive(true);
         public bool IsAlive(bool withChildren)
         {
             if (!withChildren) return AliveSelf;

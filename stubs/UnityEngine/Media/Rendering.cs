@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Renderer, MeshRenderer, SpriteRenderer, Material, Shader, Texture,
+// Stand-in for UnityEngine's Renderer, MeshRenderer, SpriteRenderer, Material, Shader,
 // Texture2D and Sprite (Unity engine is not available here). Nothing is drawn; they hold the data.
 using System;
 using System.Collections.Generic;
@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material shared;
-        public bool enabled { get; set; } = true;
 
         public Material sharedMaterial { get => shared; set => shared = value; }
 
@@ -31,7 +30,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class Shader : Object
@@ -49,41 +47,29 @@ namespace UnityEngine
     public class Material : Object
     {
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        public Shader shader { get; set; }
         internal Renderer owner; // the renderer whose .material made this copy
 
         public Material(Shader shader)
         {
-            this.shader = shader;
             name = shader != null ? shader.name : "";
             colors["_Color"] = Color.white;
         }
 
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             foreach (var kv in source.colors) colors[kv.Key] = kv.Value;
-            mainTexture = source.mainTexture;
         }
 
         /// <summary>The "_Color" property.</summary>
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get; set; }
 
         public void SetColor(string name, Color value) => colors[name] = value;
         /// <summary>An unset property reads as clear black.</summary>
         public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : default(Color);
-        public bool HasProperty(string name) => colors.ContainsKey(name);
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         private readonly int w, h;
         private readonly Color[] pixels;
@@ -95,8 +81,8 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
 
-        public override int width { get => w; set => throw new NotSupportedException("Texture2D width is fixed"); }
-        public override int height { get => h; set => throw new NotSupportedException("Texture2D height is fixed"); }
+        public int width => w;
+        public int height => h;
 
         // Out-of-range coordinates clamp to the edge.
         private int Index(int x, int y) => Math.Clamp(y, 0, h - 1) * w + Math.Clamp(x, 0, w - 1);
@@ -108,11 +94,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-            => new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+            => new Sprite { name = texture != null ? texture.name : "" };
     }
 }

@@ -22,8 +22,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     [Serializable]
@@ -31,7 +29,6 @@ namespace UnityEngine
     {
         [SerializeField] private int m_Mask;
         public int value { get => m_Mask; set => m_Mask = value; }
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int mask) => new LayerMask { m_Mask = mask };
     }
 
@@ -40,7 +37,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal abstract void GetWorldBox(out Vector3 min, out Vector3 max);
     }
 
@@ -61,21 +57,18 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>No simulation: position is the transform's position; velocity is only stored.</summary>
+    /// <summary>No simulation: position is the transform's position.</summary>
     public class Rigidbody : Component
     {
-        public Vector3 velocity;
         public bool isKinematic;
         public bool useGravity = true;
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public void MovePosition(Vector3 p) { transform.position = p; }
     }
 
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         // Unordered pair of colliders, compared by reference.

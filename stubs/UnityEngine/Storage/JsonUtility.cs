@@ -46,15 +46,6 @@ namespace UnityEngine
             return Read(doc.RootElement, type, null, 0);
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            if (string.IsNullOrWhiteSpace(json)) return;
-            using var doc = JsonDocument.Parse(json, readOptions);
-            if (doc.RootElement.ValueKind != JsonValueKind.Object) throw new ArgumentException("JSON parse error: the root must be an object.");
-            Populate(doc.RootElement, objectToOverwrite, 0);
-        }
-
         // ---- type rules ----
         private static FieldInfo[] Fields(Type type) => fieldCache.GetOrAdd(type, t =>
         {

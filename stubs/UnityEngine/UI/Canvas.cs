@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's Canvas, RenderMode and CanvasGroup (Unity engine is not available here).
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1 }
 
     public class Canvas : Behaviour
     {
@@ -18,7 +18,5 @@ namespace UnityEngine
         private float a = 1f;
         public float alpha { get => a; set => a = Mathf.Clamp01(value); }
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 }

@@ -1,8 +1,8 @@
-// Stand-in for UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T...>) (Unity engine is not available here).
+// Stand-in for UnityEngine.Events (UnityAction, UnityEvent) (Unity engine is not available here).
 // Runtime listeners (AddListener) are [NonSerialized]: Instantiate does not copy them, as in Unity.
 // Listeners set up "in the editor" are persistent calls (AddPersistentListener: target object +
 // method name [+ fixed argument]); Instantiate copies them with the target remapped to the copy.
-// Invoke runs over the listener list as it was when Invoke began, so a listener added or removed
+// Invoke runs over the listener list as it was when Invoke began, so a listener added
 // during Invoke takes effect from the next Invoke.
 using System;
 using System.Collections.Generic;
@@ -12,9 +12,6 @@ using System.Runtime.ExceptionServices;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public class PersistentCall
@@ -35,10 +32,6 @@ namespace UnityEngine.Events
         private List<Delegate> Runtime => runtime ??= new List<Delegate>();
 
         protected void AddCall(Delegate d) { if (d != null) Runtime.Add(d); }
-        protected void RemoveCall(Delegate d) { int i = Runtime.LastIndexOf(d); if (i >= 0) Runtime.RemoveAt(i); }
-
-        /// <summary>Removes the runtime listeners; persistent calls stay, as in Unity.</summary>
-        public void RemoveAllListeners() => runtime?.Clear();
 
         /// <summary>Host-facing (editor wiring): calls target.methodName on Invoke, with the event's
         /// arguments if the method takes them, else with none.</summary>
@@ -48,8 +41,6 @@ namespace UnityEngine.Events
         /// <summary>Host-facing (editor wiring): calls target.methodName(argument) on Invoke, e.g. SetActive(false).</summary>
         public void AddPersistentListener(Object target, string methodName, object argument)
             => (m_PersistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
-
-        public int GetPersistentEventCount() => m_PersistentCalls?.Count ?? 0;
 
         /// <summary>Runs the persistent calls, then hands back the runtime listeners as they are now.</summary>
         protected Delegate[] BeginInvoke(object[] args)
@@ -94,23 +85,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => AddCall(call);
-        public void RemoveListener(UnityAction call) => RemoveCall(call);
         public void Invoke() { foreach (var d in BeginInvoke(Array.Empty<object>())) ((UnityAction)d)(); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
-        public void Invoke(T0 arg0) { foreach (var d in BeginInvoke(new object[] { arg0 })) ((UnityAction<T0>)d)(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => RemoveCall(call);
-        public void Invoke(T0 arg0, T1 arg1) { foreach (var d in BeginInvoke(new object[] { arg0, arg1 })) ((UnityAction<T0, T1>)d)(arg0, arg1); }
     }
 }

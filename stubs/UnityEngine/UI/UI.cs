@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : MonoBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -39,14 +38,13 @@ namespace UnityEngine.UI
         public Graphic targetGraphic
         {
             get { if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>(); return m_TargetGraphic; }
-            set => m_TargetGraphic = value;
         }
 
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        public Image image => targetGraphic as Image;
 
         public bool IsActive() => enabled && gameObject.activeInHierarchy;
 
-        /// <summary>Own flag, and no enclosing CanvasGroup (up to one that ignores its parents) forbids it.</summary>
+        /// <summary>Own flag, and no enclosing CanvasGroup forbids it.</summary>
         public virtual bool IsInteractable()
         {
             if (!m_Interactable) return false;
@@ -55,7 +53,6 @@ namespace UnityEngine.UI
                 var g = t.GetComponent<CanvasGroup>();
                 if (g == null || !g.enabled) continue;
                 if (!g.interactable) return false;
-                if (g.ignoreParentGroups) break;
             }
             return true;
         }
