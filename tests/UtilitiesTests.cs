@@ -470,5 +470,23 @@ namespace Tests
             Assert.Equal(new TimeSpan(2, 3, 4, 5, 6), new SerializableTimeSpan(precise).Value);
             Assert.InRange(SerializableTimeSpan.TimeSince(DateTime.Now.AddHours(-1)).Value.TotalMinutes, 59.99, 60.01);
         }
+
+        [Fact]
+        public void GetDirection_TheLargerAxisDecides_AndTiesGiveNone()
+        {
+            Assert.Equal(Direction.Right, new Vector2(3, -1).GetDirection());
+            Assert.Equal(Direction.Down, new Vector2(1, -4).GetDirection());
+            Assert.Null(new Vector2(1, 1).GetDirection());
+            Assert.Null(Vector2.zero.GetDirection());
+        }
+
+        [Fact]
+        public void Shuffled_KeepsTheElements_AndLeavesTheInputAlone()
+        {
+            var input = Enumerable.Range(0, 50).ToArray();
+            var shuffled = input.Shuffled();
+            Assert.Equal(Enumerable.Range(0, 50), input);
+            Assert.Equal(input, shuffled.OrderBy(i => i));
+        }
     }
 }
