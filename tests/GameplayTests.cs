@@ -262,6 +262,10 @@ namespace Tests
             Assert.Equal(Meta.LastMatch.GetScore() + "km", TextOf(popup, "Score"));
             Assert.True(Meta.LastMatch.GetScore() < score);
             Assert.False(NewRecordShown(popup));
+
+            // The scene start fired "ingame-started": the first collection after Retry plays the first clip.
+            Key(KeyCode.P);
+            Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip.name == IngameSceneBuilder.SuccessiveSound + "-1");
         }
 
         [Fact]

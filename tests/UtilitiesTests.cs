@@ -285,6 +285,8 @@ namespace Tests
             Assert.Equal(new[] { 2, 3, 1, 3 }, new[] { Direction.Left, Direction.Right, Direction.Up, Direction.Down }
                 .Select(d => wide.GetDistanceToBorder(new Vector2Int(2, 1), d)));
             Assert.Equal(3, wide.GetRangeToEnd(new Vector2Int(2, 1), Direction.Right).Count());
+            Assert.Equal(new[] { 12, 11 }, m.GetRangeToEnd(new Vector2Int(1, 1), Direction.Down));
+            Assert.Equal(new[] { 21, 11, 1 }, m.GetRangeToEnd(new Vector2Int(2, 0), Direction.Left));
         }
 
         [Fact]

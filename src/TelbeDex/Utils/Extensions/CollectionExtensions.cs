@@ -135,12 +135,11 @@ namespace Obbera.TelbeDex.Utils.Extensions
 		public static IEnumerable<T> GetRangeToEnd<T>(this T[,] matrix, Vector2Int startIndex, Direction direction)
 		{
 			List<T> range = new List<T>();
-			int size = matrix.GetDistanceToBorder(startIndex, direction);
 
 			Vector2Int stepPerIter = VectorExtensions.UnitVector(direction);
-			for (int i = 0; i <= size - 1; i++)
+			for (Vector2Int i = startIndex; i.x > -1 && i.y > -1 && i.x < matrix.GetX() && i.y < matrix.GetY(); i += stepPerIter)
 			{
-				range.Add(matrix.ElementAt(startIndex + stepPerIter * i));
+				range.Add(matrix[i.x, i.y]);
 			}
 
 			return range;
