@@ -137,7 +137,7 @@ namespace Obbera.TelbeDex.Utils.Extensions
 			List<T> range = new List<T>();
 
 			Vector2Int stepPerIter = VectorExtensions.UnitVector(direction);
-			for (Vector2Int i = startIndex; i.x > -1 && i.y > -1 && i.x < matrix.GetX() && i.y < matrix.GetY(); i += stepPerIter)
+			for (Vector2Int i = startIndex; matrix.AcceptsIndex(i); i += stepPerIter)
 			{
 				range.Add(matrix[i.x, i.y]);
 			}
