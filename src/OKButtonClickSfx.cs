@@ -5,19 +5,17 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Plays a sound on every button click. The default id is set in Start.
+/// Plays a sound on every button click. The default id is set where the field is declared.
 /// </summary>
 [RequireComponent(typeof(Button))]
 public class OKButtonClickSfx : MonoBehaviour
 {
-    private string soundId;
+    private string soundId = "ui-button-negative-click";
 
     private AudioService audioService;
 
     private void Start()
     {
-        soundId = "ui-button-negative-click";
-
         audioService = ServiceManager.Get<AudioService>();
         GetComponent<Button>().onClick.AddListener(PlaySound);
     }
@@ -27,7 +25,7 @@ public class OKButtonClickSfx : MonoBehaviour
     }
 
     /// <summary>
-    /// A value set before Start runs is overwritten by the default.
+    /// A value set before Start runs is kept.
     /// </summary>
     public void setSoundId(string soundIdSwitch)
     {

@@ -13,6 +13,7 @@ using Obbera.TelbeDex.Services.VisualEffects.Helpers;
 using Obbera.TelbeDex.Tweens;
 using Obbera.TelbeDex.Tweens.TweenImplementations;
 using Obbera.TelbeDex.Tweens.TweenScripts;
+using Obbera.TelbeDex.Utils;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -269,6 +270,7 @@ namespace Tests
             Near(new Vector3(2, 1, 0), bezier.position);
             Near(new Vector3(-1, 1, 0), orbit.position);
             Assert.True(bent.position.y > 0.3f, $"bent path stays on the line: {bent.position}");
+            Assert.InRange(bent.position.x, 1.8f, 2.1f);
             Run(0.6f);
             Near(new Vector3(4, 0, 0), bezier.position);
             Near(new Vector3(0, -3, 0), straight.position);
@@ -287,6 +289,9 @@ namespace Tests
             scale.scale = new Vector3(2, 3, 1);
             fade.Run(); scale.Run();
             var spin = Set(new GameObject("Spinner").AddComponent<Spin>(), "spin", 180f, "axis", new Vector3(0, 0, 1), "period", 2f);
+            var pauser = Set(new GameObject("Pauser").AddComponent<Spin>(), "spin", 90f, "axis", new Vector3(0, 0, 1), "period", 1f,
+                "loopsBeforeDelay", 1, "delay", 1f);
+            pauser.Rotate();
 
             Run(0.5f + 1 / 60f);
             Assert.Equal(45f, spin.transform.eulerAngles.z, 1);
@@ -299,6 +304,12 @@ namespace Tests
             var rotation = spin.transform.eulerAngles.z;
             Run(0.5f);
             Assert.Equal(rotation, spin.transform.eulerAngles.z, 3);
+            // One spin of 90 in a second, then the delay, then the next pass; the second Rotate
+            // replaced the first.
+            Run(0.4f);
+            Assert.Equal(90f, pauser.transform.eulerAngles.z, 1);
+            Run(1f);
+            Assert.InRange(pauser.transform.eulerAngles.z, 40f, 50f);
         }
 
         [Fact]
@@ -339,6 +350,30 @@ namespace Tests
             Assert.Equal(rp, rt.anchoredPosition);
         }
 
+        [Fact]
+        public void Wobbles_StoppedOrResetBeforeTheirTween_KeepTheirPlace_BuildOneSequence_AndUseTheirEase()
+        {
+            var idle = Set(new GameObject("Idle").AddComponent<RandomWobble>(), "autoStart", false);
+            idle.transform.localPosition = new Vector3(5, 0, 0);
+            idle.Stop();
+            Near(new Vector3(5, 0, 0), idle.transform.localPosition);
+
+            var w = new GameObject("Wobble").AddComponent<Wobble>();
+            var r = Set(new GameObject("RandomWobble").AddComponent<RandomWobble>(), "delay", new RandomFloat { min = 0.2f, max = 0.2f });
+            r.halfPeriod.min = r.halfPeriod.max = 1;
+            var linear = Set(new GameObject("Linear").AddComponent<Wobble>(), "randomDelayMax", 0f);
+            linear.offset = new Vector3(0, 4, 0); linear.halfPeriod = 1; linear.ease = Ease.Linear;
+            foreach (var t in new[] { w.transform, r.transform }) t.localPosition = new Vector3(1, 0, 0);
+            w.ResetTween(); r.ResetTween();
+            Run(0.25f + 2 / 60f);
+            Assert.InRange(linear.transform.localPosition.y, 0.9f, 1.2f);
+            Run(0.25f);
+            w.Stop(); r.Stop();
+            Run(0.3f);
+            Near(new Vector3(1, 0, 0), w.transform.localPosition);
+            Near(new Vector3(1, 0, 0), r.transform.localPosition);
+        }
+
         // ---------------------------------------------------------------- J18 data assets
         [Fact]
         public void EasyJsonAsset_SavesUnderStreamingAssetsWithEnumNames_AndLoadsBack()
@@ -351,6 +386,8 @@ namespace Tests
             Assert.Contains("\"tier\": \"Gold\"", json);
             var loaded = SO<PayloadAsset>("Loaded", "Path", "/save.json").Load();
             Assert.Equal((7, "hi", Tier.Gold), (loaded.level, loaded.title, loaded.tier));
+            Assert.Equal("{\"c\": \"Red\"}", "{\"c\": 12}".WithPrettyEnums<ConsoleColor>("c"));
+            Assert.Equal("{\"c\": 12}", "{\"c\": \"Red\"}".FromPrettyEnums<ConsoleColor>("c"));
         }
 
         [Fact]

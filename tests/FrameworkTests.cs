@@ -381,6 +381,9 @@ namespace Tests
             var layer = Listener<LayerFlagListener>("Layer");
             Set(Field(layer, "raisedSetup"), "TargetType", LayerFlagListener.Target.Layer, "LayerID", "Top");
             Set(Field(layer, "loweredSetup"), "TargetType", LayerFlagListener.Target.OriginalParent);
+            var moved = Listener<LayerFlagListener>("Moved");
+            Set(Field(moved, "raisedSetup"), "TargetType", LayerFlagListener.Target.Transform, "TransformTarget", target);
+            Set(Field(moved, "loweredSetup"), "TargetType", LayerFlagListener.Target.OriginalParent);
             var offset = Listener<LocalOffsetFlagListener>("Offset");
             Set(Field(offset, "raisedSetup"), "target", target);
             Set(Field(offset, "loweredSetup"), "lockPositionAtStart", true);
@@ -394,6 +397,7 @@ namespace Tests
             flags.SetFlagToRaisedBy("f", this);
             Run(0.6f);
             Assert.Same(layers.GetLayer("Main", "Top").transform, layer.transform.parent);
+            Assert.Same(target, moved.transform.parent);
             Assert.Equal(new Vector3(3, 0, 0), offset.transform.localPosition);
             Assert.Equal(90f, rotation.transform.localEulerAngles.y, 3);
             Assert.Equal(new Vector3(8, 1, 0), position.transform.position);
@@ -401,6 +405,7 @@ namespace Tests
             flags.SetFlagToLoweredBy("f", this);
             Run(0.6f);
             Assert.Same(parent.transform, layer.transform.parent);
+            Assert.Same(parent.transform, moved.transform.parent);
             Assert.Equal(Vector3.right, offset.transform.localPosition);
             Assert.Equal(0f, rotation.transform.localEulerAngles.y, 3);
             Assert.Equal(new Vector3(2, 0, 0), position.transform.position);
@@ -440,7 +445,9 @@ namespace Tests
             enabled.enabled = true;
             hover.OnPointerExit(null);
             Click(toggle.transform);
+            hover.OnPointerEnter(null);
             Object.Destroy(alive.gameObject);
+            Object.Destroy(hover.gameObject);
             Run(0.05f);
             Assert.Equal("enabled", Raised());
         }

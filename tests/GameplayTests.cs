@@ -139,6 +139,14 @@ namespace Tests
             Program.Swipe(new Vector2(500, 600), new Vector2(500, 900), 1f);
             Assert.All(probe.Seen, d => Assert.Equal(Vector2.zero, d));
             Assert.Equal(Vector2.left, scene.PlayerBody.Mover.Direction);
+
+            // With the mouse, each drag is tracked for 0.2 s of its own, whatever the last one took.
+            Application.isMobilePlatform = false;
+            probe.Seen.Clear();
+            Program.Swipe(new Vector2(500, 600), new Vector2(520, 600), 0.15f);
+            Program.Swipe(new Vector2(500, 600), new Vector2(520, 600), 0.15f);
+            Program.Swipe(new Vector2(500, 300), new Vector2(500, 700), 0.1f);
+            Assert.Contains(probe.Seen, d => d.y > 0);
         }
 
         [Fact]

@@ -68,6 +68,8 @@ namespace Tests
             Assert.Same(room2, scene.NextRoom);
             Assert.Equal(new Vector2Int(0, 20), room2.Position);
             Assert.InRange(room2.transform.position.y, -20.01f, -19.5f);
+            Assert.Equal(room2.transform.position.y, room2.Door.transform.position.y, 3);
+            Assert.True(Wall(new Vector2Int(0, -4)));
             Run(1.1f);
             Assert.Equal(scene.WorldGrid.GridToWorld(new Vector2(0, 20)), room2.transform.position);
             Assert.InRange(Pivot.y - Mover.GridPos.y, 2, 4);
@@ -75,6 +77,7 @@ namespace Tests
             Climb(() => newRooms == 4);
             var rooms = Object.FindObjectsOfType<Room>().OrderBy(r => r.Position.y).ToArray();
             Assert.Equal(new[] { "Room1", "Room2", "Room3", "Room4", "Room5" }, rooms.Select(r => r.name));
+            Assert.False(Wall(new Vector2Int(0, -4)), "room 0's front wall goes with it");
             Assert.Same(rooms[3], scene.CurrentRoom);
             Assert.Equal(new[] { 10, 20, 30, 40, 50 }, rooms.Select(r => r.Position.y));
             // queue: #2, #3 (walls at local x -4, -3 on row 1); pool: #3 or #4
@@ -195,7 +198,7 @@ namespace Tests
             Run(0.6f);
             Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(Color.white, Emission(i)));
             Assert.Equal(new[] { 1f, 1f, 0f, 0f }, arrows.Select(m => m.color.a));
-            Turn(KeyCode.UpArrow, 1, () => Cell.y == 0);
+            Turn(KeyCode.UpArrow, 0, () => Cell.y == 0);
             Run(0.5f);
             Assert.Equal(new[] { 0f, 0f, 1f, 1f }, arrows.Select(m => m.color.a));
             Turn(KeyCode.RightArrow, 90, () => Cell.x == 0);

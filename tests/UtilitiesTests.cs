@@ -191,6 +191,10 @@ namespace Tests
             Assert.Equal(new Vector2Int(2, 2), grid.WorldToGridSnapped(new Vector3(5, 0, 4.5f)));
             Assert.Equal(new Vector2Int(4, 0), grid.WorldToGridSnapped(new Vector3(7, 0, 1.4f)));
             Near(new Vector3(8, 0, 6), grid.ProjectAndSnap(new Vector3(7, 2, 4.5f)));
+            grid.transform.position = new Vector3(1, 0, 1);
+            Assert.Equal(new Vector2(2, 1), grid.WorldToGrid(grid.GridToWorld(new Vector2(2, 1))));
+            Assert.Equal(new Vector2Int(2, 1), grid.WorldToGridSnapped(new Vector3(5.2f, 0, 4.4f)));
+            Near(new Vector3(5, 0, 4), grid.ProjectAndSnap(new Vector3(5.2f, 0, 4.4f)));
 
             var plain = new GameObject("Plain").AddComponent<Obbera.Grids.Grid>();
             plain.configs = grid.configs;

@@ -22,20 +22,20 @@ namespace Obbera.Grids
         }
 
         /// <summary>
-        /// Projects onto each axis and divides by its length. With X = (2,0,0), position (5,0,0)
-        /// gives x = 2.5. X and Y must be non-zero.
+        /// Projects the offset from Origin onto each axis and divides by its length. With X = (2,0,0)
+        /// and Origin at zero, position (5,0,0) gives x = 2.5. X and Y must be non-zero.
         /// </summary>
         public Vector2 WorldToGrid(Vector3 position)
         {
-            float x = Vector3.Dot(position, XVector.normalized) / XVector.magnitude;
-            float y = Vector3.Dot(position, YVector.normalized) / YVector.magnitude;
+            float x = Vector3.Dot(position - Origin, XVector.normalized) / XVector.magnitude;
+            float y = Vector3.Dot(position - Origin, YVector.normalized) / YVector.magnitude;
             return new Vector2(x, y);
         }
 
         public Vector2Int WorldToGridSnapped(Vector3 position)
         {
-            float x = Vector3.Dot(position, XVector.normalized) / XVector.magnitude;
-            float y = Vector3.Dot(position, YVector.normalized) / YVector.magnitude;
+            float x = Vector3.Dot(position - Origin, XVector.normalized) / XVector.magnitude;
+            float y = Vector3.Dot(position - Origin, YVector.normalized) / YVector.magnitude;
             // Mathf.RoundToInt rounds halves to even, so 2.5 becomes 2 and 3.5 becomes 4.
             return new Vector2Int(Mathf.RoundToInt(x), Mathf.RoundToInt(y));
         }
@@ -43,7 +43,7 @@ namespace Obbera.Grids
         public Vector3 ProjectAndSnap(Vector3 position)
         {
             var snapped = WorldToGridSnapped(position);
-            return XVector * snapped.x + YVector * snapped.y;
+            return Origin + XVector * snapped.x + YVector * snapped.y;
         }
     }
 }

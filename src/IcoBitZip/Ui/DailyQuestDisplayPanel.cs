@@ -105,6 +105,7 @@ namespace Obbera.IcoBitZip.Ui {
         }
 
         private void ShowCollectableQuest() {
+            QuestComplete.Invoke();
             DoCollectSequence();
         }
 

@@ -13,7 +13,8 @@ namespace Obbera.TelbeDex.Data
 			// number; for an enum whose values are 1, 2, 4, the index would not match the stored
 			// numbers.
 			T[] values = (T[])System.Enum.GetValues(typeof(T));
-			for (int i = 0; i < values.Length; i++)
+			// Runs from the highest index down, so "propertyName": 1 never matches the start of 12.
+			for (int i = values.Length - 1; i >= 0; i--)
 			{
 				// Matches only the exact spacing that pretty printing gives, one space after the
 				// colon.

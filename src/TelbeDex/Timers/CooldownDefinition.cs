@@ -6,7 +6,7 @@ namespace Obbera.TelbeDex.Timers
     [Serializable]
     public class CooldownDefinition
     {
-        [SerializeField] SerializableTimeSpan cooldownTime;
+        [SerializeField] SerializableTimeSpan cooldownTime = new SerializableTimeSpan();
 
         /// <summary>
         /// The timer counts from start, so a start in the past yields a timer that is already

@@ -85,7 +85,7 @@ namespace Obbera.TelbeDex.Tweens
         {
             return curveParams.IsStraightLine
                 ? transf.DOMove(target, time)
-                : transf.DoMoveBezier(time, curveParams.GetPoints(transf.position, target));
+                : transf.DoMoveBezier(time, curveParams.GetPoints(transf.position, target).Skip(1).ToArray());
         }
 
         /// <summary>

@@ -75,9 +75,7 @@ namespace Obbera.IcoBitZip.IngameScene.PlayerModule
                 }
                 else if (direction.y > 0)
                 {
-                    // Adds only one degree around Y to the base rotation, unlike the other
-                    // branches' quarter and half turns.
-                    transform.DOLocalRotate(baseRot + Vector3.up, 0.15f);
+                    transform.DOLocalRotate(baseRot, 0.15f);
                 }
             }
         }

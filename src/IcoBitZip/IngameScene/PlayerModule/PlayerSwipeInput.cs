@@ -44,12 +44,13 @@ namespace Obbera.IcoBitZip.IngameScene.PlayerModule
         public Vector2 Direction => SwipeDelta;
 
         /// <summary>
-        /// Timer is not cleared here; only the stale-drag branch resets it.
+        /// Timer is cleared too, so each drag gets its own 0.2s of tracking.
         /// </summary>
         private void Reset()
         {
             StartTouch = SwipeDelta = currentDeltaPivot = currentDelta = Vector2.zero;
             isDragging = false;
+            Timer = 0;
             TouchBuffer.Clear();
             TimeBuffer.Clear();
         }

@@ -55,7 +55,7 @@ namespace Obbera.IcoBitZip.IngameScene.Rooms {
         }
 
         private void BuildEmptyRoom() {
-            room = Instantiate(roomPrefab);
+            room = Instantiate(roomPrefab, parent);
             room.Init(def, origin);
 
             if ( this.roomName != null ) {
@@ -122,9 +122,9 @@ namespace Obbera.IcoBitZip.IngameScene.Rooms {
 
         private GameObject SpawnAt(int i, int j, RoomItem item) {
             var vec = new Vector2Int(i,j);
-            var obj = Instantiate(loadedSkin[item], parent);
-            // Local cells are offset by the room origin, while the pieces are parented to the
-            // shared parent rather than to the room.
+            var obj = Instantiate(loadedSkin[item], room.transform);
+            // Local cells are offset by the room origin; the pieces are parented to the room, so
+            // they rise and are destroyed with it.
             obj.transform.position = grid.GridToWorld(ToWorldGrid(vec));
 
             return obj;

@@ -63,11 +63,18 @@ namespace Obbera.TelbeDex.Services.Events
 		public void Trigger()
 		{
 			Lock();
-			foreach (var listener in listeners.AsReadOnly())
+			try
 			{
-				listener.OnTriggered();
+				foreach (var listener in listeners.AsReadOnly())
+				{
+					listener.OnTriggered();
+				}
 			}
-			Unlock();
+			finally
+			{
+				// Unlocks even when a listener throws, so queued adds and removes still apply.
+				Unlock();
+			}
 		}
 
 		private void Unlock()

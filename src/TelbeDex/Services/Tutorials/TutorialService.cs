@@ -67,8 +67,8 @@ namespace Obbera.TelbeDex.Services.Tutorials {
         }
 
         private void StartTutorial(TutorialSegment<TContext> tutorial) {
-            // Computed before activeTutorial is set; chained starts from AdvanceTutorial find it
-            // null and raise BecameBusy again.
+            // Computed before activeTutorial is set; chained starts from AdvanceTutorial find the
+            // finished one still set, so BecameBusy is raised once until BecameIdle.
             bool beganWorking = !Busy;
             activeTutorial = tutorial;
             if (beganWorking) {
@@ -93,8 +93,6 @@ namespace Obbera.TelbeDex.Services.Tutorials {
         }
 
         private void AdvanceTutorial() {
-            // Cleared first so OnTriggered during the next tutorial sees the service as free.
-            activeTutorial = null;
             while (tutorialsQueue.Count > 0) {
                 TutorialSegment<TContext> nextTutorial = tutorialsQueue[0];
 
@@ -107,7 +105,9 @@ namespace Obbera.TelbeDex.Services.Tutorials {
                 }
             }
             
-            // Reached only when the queue is empty.
+            // Reached only when the queue is empty. Cleared first so OnTriggered from an idle
+            // listener sees the service as free.
+            activeTutorial = null;
             OnBecameIdle();
         }
 

@@ -27,7 +27,7 @@ namespace Obbera.TelbeDex.Services.VisualEffects {
 		public void OnDestroy() {
 			if (!ServiceManager.AppQuitting) {
 				Debug.LogErrorFormat("Shouldn't destroy a poolable visualEffect {0}, child of {1}", gameObject,
-					transform.parent.gameObject);
+					transform.parent != null ? transform.parent.gameObject : null);
 			}
 		}
 

@@ -44,7 +44,8 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
 
         public void Init()
         {
-            // The guard makes repeated Init calls harmless; ResetTween bypasses it.
+            // The guard makes repeated Init calls harmless; ResetTween bypasses it and sets it, so a
+            // pending automatic start builds no second sequence.
             if (!initialized)
             {
                 BeginTween();
@@ -58,11 +59,14 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
             // than a mid-wobble one.
             Stop();
             BeginTween();
+            initialized = true;
         }
 
         public void Stop()
         {
-            // Before any tween starts, tween is null and Kill is the extension method.
+            // Before any tween starts there is nothing to stop, and startPos is not yet recorded.
+            if (tween == null)
+                return;
             tween.Kill();
 
             switch (mode)
@@ -104,16 +108,15 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
                     startPos = transform.localPosition;
                     Vector3 locPos = transform.localPosition + offset;
                     // Going out and back as a Yoyo of two loops makes halfPeriod half a full
-                    // swing. The easing is fixed to InOutSine, and the ease field is not read
-                    // here.
+                    // swing.
                     moveTween = transform.DOLocalMove(locPos, halfPeriod.Value).SetLoops(2, LoopType.Yoyo)
-                        .SetEase(Ease.InOutSine);
+                        .SetEase(ease);
                     break;
                 case Mode.AnchoredPos:
                     var rt = GetComponent<RectTransform>();
                     startPos = rt.anchoredPosition;
                     moveTween = rt.DOAnchorPos(rt.anchoredPosition + (Vector2) offset, halfPeriod.Value)
-                        .SetLoops(2, LoopType.Yoyo).SetEase(Ease.InOutSine);
+                        .SetLoops(2, LoopType.Yoyo).SetEase(ease);
                     break;
                 default:
                     throw new System.NotImplementedException();

@@ -33,6 +33,8 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
 		{
 			// CounterClockwise negates the angle, so a negative spin flips the direction again.
 			float spinSigned = mode == Mode.Clockwise ? spin : -spin;
+			// A second call replaces the running spin rather than stacking on it.
+			tween.Kill();
 
 			Sequence sequence = DOTween.Sequence();
 			// RotateMode.LocalAxisAdd adds the angle to the current local rotation, so a 360 spin
@@ -40,9 +42,10 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
 			// sequence pass.
 			Tweener spiner = transform.DORotate(axis * spinSigned, period, RotateMode.LocalAxisAdd).SetEase(ease).SetLoops(loopsBeforeDelay);
 			sequence.Append(spiner);
+			sequence.AppendInterval(delay);
 
 			// -1 makes the sequence repeat forever; otherwise it stops after loopsBeforeDelay
-			// spins.
+			// spins and the delay.
 			if (loops)
 				sequence.SetLoops(-1);
 

@@ -38,7 +38,8 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
 
 		public void Init()
 		{
-			// Guards against building a second looping sequence if Init is called again.
+			// Guards against building a second looping sequence if Init is called again, or after
+			// ResetTween has built one.
 			if (!initialized)
 			{
 				BeginTween();
@@ -52,12 +53,17 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
 			// from the rest position rather than from mid-wobble.
 			Stop();
 			BeginTween();
+			initialized = true;
 		}
 
 		public void Stop()
 		{
-			// Throws if called before a tween exists, since tween is only set by BeginTween.
+			// Before a tween exists there is nothing to stop, and startPos is not yet recorded.
+			if (tween == null)
+				return;
 			tween.Kill();
+			// The sequence is recyclable, so the killed instance may come back as another tween.
+			tween = null;
 
 			switch (mode)
 			{
@@ -104,8 +110,8 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
 					Vector3 localPoint = transform.localPosition + offset;
 
 					// Yoyo with 2 loops goes out to the offset and back, so one wobble lasts 2 *
-					// halfPeriod, e.g. 4 s for halfPeriod 2. The ease field is not applied here.
-					wobble = transform.DOLocalMove(localPoint, halfPeriod).SetLoops(2, LoopType.Yoyo).SetEase(Ease.InOutSine);
+					// halfPeriod, e.g. 4 s for halfPeriod 2.
+					wobble = transform.DOLocalMove(localPoint, halfPeriod).SetLoops(2, LoopType.Yoyo).SetEase(ease);
 
 					break;
 
@@ -115,7 +121,7 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
 					// Only the x and y of offset apply to an anchored position.
 					Vector2 anchorPoint = rt.anchoredPosition + (Vector2)offset;
 
-					wobble = rt.DOAnchorPos(anchorPoint, halfPeriod).SetLoops(2, LoopType.Yoyo).SetEase(Ease.InOutSine);
+					wobble = rt.DOAnchorPos(anchorPoint, halfPeriod).SetLoops(2, LoopType.Yoyo).SetEase(ease);
 					break;
 
 				default:

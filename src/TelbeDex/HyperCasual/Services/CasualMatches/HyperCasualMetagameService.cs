@@ -86,10 +86,6 @@ namespace Obbera.TelbeDex.HyperCasual.Services.CasualMatches
 			// start a new one.
 			CurrentMatch = default;
 
-			OnMatchCompleted();
-
-			// The completed event fires before the score is registered, so handlers of
-			// MatchCompleted still see the old high score.
 			RegisterScore(LastMatch.GetScore());
 
 			var currencyAmount = LastMatch.GetSoftCurrencyAmount();
@@ -98,6 +94,10 @@ namespace Obbera.TelbeDex.HyperCasual.Services.CasualMatches
 			{
 				GainCurrency(currencyAmount);
 			}
+
+			// The completed event fires after the score and currency are registered, so handlers of
+			// MatchCompleted see the new high score and whether this match beat it.
+			OnMatchCompleted();
 		}
 		
 		private void RegisterScore(int score)

@@ -29,8 +29,7 @@ namespace Obbera.TelbeDex.Services.Flags.FlagListeners
 						listener.transform.MoveToLayer(listener.layeringService.GetLayer(LayerCanvasID, LayerID));
 						break;
 					case Target.Transform:
-						// Re-parents this transform's parent, not this transform itself.
-						listener.transform.parent.SetParent(TransformTarget);
+						listener.transform.SetParent(TransformTarget);
 						break;
 					case Target.OriginalParent:
 						// Returns to the parent captured in Init.

@@ -15,7 +15,8 @@ namespace Obbera.TelbeDex.Services.Flags.FlagRaisers
 
         private void OnDestroy()
         {
-            service.SetFlagToLoweredBy(id, this);
+            if (service != null)
+                service.SetFlagToLoweredBy(id, this);
         }
     }
 }

@@ -13,6 +13,13 @@ namespace Obbera.TelbeDex.Services.Flags.FlagRaisers
             service = ServiceManager.Get<FlagService>();
         }
 
+        private void OnDisable()
+        {
+            // No pointer exit comes once the object is disabled or destroyed.
+            if (service != null)
+                service.SetFlagToLoweredBy(id, this);
+        }
+
         public void OnPointerExit(PointerEventData eventData)
         {
             service.SetFlagToLoweredBy(id, this);

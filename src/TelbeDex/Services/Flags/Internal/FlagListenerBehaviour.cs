@@ -67,7 +67,7 @@ namespace Obbera.TelbeDex.Services.Flags.Internal
 
         void OnDestroy()
         {
-            flagListener.Dispose();
+            flagListener?.Dispose();
             Cleanup();
         }
 
