@@ -25,7 +25,8 @@ namespace Obbera.TelbeDex.Services.Flags.FlagRaisers
 
         private void OnDisable()
         {
-            service.SetFlagToLoweredBy(id, this);
+            if(started)
+                service.SetFlagToLoweredBy(id, this);
         }
         
     }
