@@ -78,7 +78,7 @@ namespace Obbera.TelbeDex.Tweens
 
         /// <summary>
         /// With no offset points this is a plain DOMove; otherwise the path bends through the
-        /// offset points.
+        /// offset points. GetPoints starts at the origin, which DoMoveBezier adds itself.
         /// </summary>
         public static Tween DoCurveToTarget(this Transform transf, Vector3 target, float time,
             CurveToTargetParameters curveParams)
