@@ -76,8 +76,8 @@ namespace Obbera.TelbeDex.Services.Audio
 			);
 
 			bgmDict = bgmDB.AllEntries.ToDictionary(
-				sfx => sfx.key,
-				sfx => sfx.result.BuildBgm()
+				bgm => bgm.key,
+				bgm => bgm.result.BuildBgm()
 			);
 		}
 

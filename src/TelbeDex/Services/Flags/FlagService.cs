@@ -23,30 +23,30 @@ namespace Obbera.TelbeDex.Services.Flags
         
         public void SetFlagToRaisedBy(string flagId, Object key)
         {
-            GetOrCreatFlagState(flagId).OnFlagHeldBy(key);
+            GetOrCreateFlag(flagId).OnFlagHeldBy(key);
         }
 
         public void SetFlagToLoweredBy(string flagId, Object key)
         {
-            GetOrCreatFlagState(flagId).OnFlagNotHeldBy(key);
+            GetOrCreateFlag(flagId).OnFlagNotHeldBy(key);
         }
         
         public bool IsRaised(string flagId)
         {
-            return flags.TryGetValue(flagId, out var flagState)? flags[flagId].IsRaised: false;
+            return flags.TryGetValue(flagId, out var flag)? flag.IsRaised: false;
         }
         
         public void AddListener(string flagId, FlagListener listener, bool invert = false)
         {
-            GetOrCreatFlagState(flagId).AddListener(listener, invert);
+            GetOrCreateFlag(flagId).AddListener(listener, invert);
         }
         
         public void RemoveListener(string flagId, FlagListener listener)
         {
-            GetOrCreatFlagState(flagId).RemoveListener(listener);
+            GetOrCreateFlag(flagId).RemoveListener(listener);
         }
 
-        private Flag GetOrCreatFlagState(string flagId)
+        private Flag GetOrCreateFlag(string flagId)
         {
             if (!flags.ContainsKey(flagId))
             {

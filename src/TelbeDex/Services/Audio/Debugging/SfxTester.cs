@@ -5,7 +5,7 @@ namespace Obbera.TelbeDex.Services.Audio.Debugging
 	public class SfxTester : MonoBehaviour
 	{
 		private AudioService audioService;
-		private bool intialized;
+		private bool initialized;
 
 		[SerializeField]
 		KeyCode key;
@@ -17,7 +17,7 @@ namespace Obbera.TelbeDex.Services.Audio.Debugging
 		{
 			// Resolved on the first Update rather than in Awake, so the service lookup happens
 			// after startup.
-			if (!intialized)
+			if (!initialized)
 				Init();
 
 			if (Input.GetKeyDown(key))
@@ -29,7 +29,7 @@ namespace Obbera.TelbeDex.Services.Audio.Debugging
 		void Init()
 		{
 			audioService = ServiceManager.Get<AudioService>();
-			intialized = true;
+			initialized = true;
 		}
 	}
 }

@@ -31,7 +31,7 @@ namespace Obbera.TelbeDex.Services.Audio.Sfx
 			{
 			}
 
-			public Entry(string str) : base(str)
+			public Entry(string key) : base(key)
 			{
 			}
 		}

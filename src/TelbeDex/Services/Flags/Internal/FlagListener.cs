@@ -6,7 +6,7 @@ namespace Obbera.TelbeDex.Services.Flags.Internal
 {
     public class FlagListener
     {
-        private readonly Action risenCallback;
+        private readonly Action raisedCallback;
         private readonly Action loweredCallback;
 
         private readonly string[] flagIDs;
@@ -20,7 +20,7 @@ namespace Obbera.TelbeDex.Services.Flags.Internal
         public FlagListener(Action raisedCallback, Action loweredCallback, string[] flagIds,
             string[] invertedFlagIds = null, bool autoStart = true, bool autoFire = false)
         {
-            risenCallback = raisedCallback;
+            this.raisedCallback = raisedCallback;
             this.loweredCallback = loweredCallback;
             flagIDs = flagIds ?? new string[0];
             flagIDsInverted = invertedFlagIds ?? new string[0];
@@ -82,7 +82,7 @@ namespace Obbera.TelbeDex.Services.Flags.Internal
             }
         }
 
-        public void OnLowered(Flag flagState)
+        public void OnLowered(Flag flag)
         {
             raisedFlags--;
             if (raisedFlags == 0)
@@ -91,7 +91,7 @@ namespace Obbera.TelbeDex.Services.Flags.Internal
             }
         }
 
-        public void OnRaised(Flag flagState)
+        public void OnRaised(Flag flag)
         {
             raisedFlags++;
             if (raisedFlags == 1)
@@ -102,7 +102,7 @@ namespace Obbera.TelbeDex.Services.Flags.Internal
 
         private void DoRaise()
         {
-            risenCallback?.Invoke();
+            raisedCallback?.Invoke();
         }
 
         private void DoLower()
