@@ -112,8 +112,8 @@ namespace Obbera.TelbeDex.Services.Popups {
             public Popup.Handle instanceHandle;
             public State state;
 
-            public Entry(Popup orefab) {
-                prefab = orefab;
+            public Entry(Popup prefab) {
+                this.prefab = prefab;
             }
 
             public enum State {

@@ -36,13 +36,13 @@ namespace Obbera.TelbeDex.Services.Tutorials {
         protected override void OnSpawned() {
             context = BuildContext();
             
-            foreach (TTutorialAsset tutorialSequenceAsset in Configs.EventTriggeredTutorials) {
-                TutorialSegment<TContext> tutorial = tutorialSequenceAsset.Build(context);
+            foreach (TTutorialAsset tutorialAsset in Configs.EventTriggeredTutorials) {
+                TutorialSegment<TContext> tutorial = tutorialAsset.Build(context);
                 tutorialsDebug.Add(tutorial);
 
                 TutorialEventListener listener = new TutorialEventListener(tutorial, this);
                 eventListenersDebug.Add(listener);
-                listener.RegisterEvents(tutorialSequenceAsset.DefaultEventID);
+                listener.RegisterEvents(tutorialAsset.DefaultEventID);
             }
 
             BuildExtraTutorials();
@@ -62,7 +62,7 @@ namespace Obbera.TelbeDex.Services.Tutorials {
                 // Inserted at the front, so the latest trigger runs next: queued A then B runs B
                 // before A.
                 tutorialsQueue.Insert(0, tutorial);
-                tutorial.OnEnqueued(OnEnquedTutorialCanceled);
+                tutorial.OnEnqueued(OnEnqueuedTutorialCanceled);
             }
         }
 
@@ -88,7 +88,7 @@ namespace Obbera.TelbeDex.Services.Tutorials {
             AdvanceTutorial();
         }
 
-        private void OnEnquedTutorialCanceled(TutorialSegment<TContext> tutorial) {
+        private void OnEnqueuedTutorialCanceled(TutorialSegment<TContext> tutorial) {
             tutorialsQueue.Remove(tutorial);
         }
 

@@ -5,13 +5,13 @@ namespace Obbera.TelbeDex.Services.Tutorials {
     /// <summary>
     /// Inspector list of tutorials started by events.
     /// </summary>
-    public abstract class TutorialServiceConfigs<TContext, TSequenceAsset> : ScriptableObject
-        where TSequenceAsset : TutorialSegmentAsset<TContext> {
-        [SerializeField] protected List<TSequenceAsset> eventTriggeredTutorials;
+    public abstract class TutorialServiceConfigs<TContext, TSegmentAsset> : ScriptableObject
+        where TSegmentAsset : TutorialSegmentAsset<TContext> {
+        [SerializeField] protected List<TSegmentAsset> eventTriggeredTutorials;
 
         /// <summary>
         /// Read-only view; callers cannot change the list.
         /// </summary>
-        public IEnumerable<TSequenceAsset> EventTriggeredTutorials => eventTriggeredTutorials.AsReadOnly();
+        public IEnumerable<TSegmentAsset> EventTriggeredTutorials => eventTriggeredTutorials.AsReadOnly();
     }
 }

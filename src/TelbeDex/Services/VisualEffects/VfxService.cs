@@ -79,14 +79,14 @@ namespace Obbera.TelbeDex.Services.VisualEffects
             VfxConfigAction<T> configAction) where
             T : VisualEffectBase
         {
-            PoolableVisualEffect co = pool.Spawn();
-            T t = (T)(VisualEffectBase)co;
+            PoolableVisualEffect effect = pool.Spawn();
+            T t = (T)(VisualEffectBase)effect;
 
             // A null parent detaches the spawned effect to the scene root rather than leaving it
             // under its pool holder.
-            co.gameObject.transform.SetParent(parent);
+            effect.gameObject.transform.SetParent(parent);
             if (position != null)
-                co.gameObject.transform.position = position.Value;
+                effect.gameObject.transform.position = position.Value;
 
             // Runs after position is set, so configAction can override the position.
             configAction?.Invoke(t);
@@ -116,8 +116,7 @@ namespace Obbera.TelbeDex.Services.VisualEffects
             Action<T> none = (T vfx) => { };
             Action<T> some = vfx => configAction(vfx);
 
-            var result = configAction == null ? none : some;
-            return result;
+            return configAction == null ? none : some;
         }
     }
 }
