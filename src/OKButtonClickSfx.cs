@@ -27,8 +27,8 @@ public class OKButtonClickSfx : MonoBehaviour
     /// <summary>
     /// A value set before Start runs is kept.
     /// </summary>
-    public void setSoundId(string soundIdSwitch)
+    public void setSoundId(string soundId)
     {
-        soundId = soundIdSwitch;
+        this.soundId = soundId;
     }
 }

@@ -10,6 +10,6 @@ namespace Obbera.Grids
         /// </summary>
         public float Speed = 5f;
         public float smoothTime = 0.5f;
-        public Vector2 startDirection = new Vector2(0f, 1f);
+        public Vector2 startDirection = Vector2.up;
     }
 }

@@ -20,7 +20,7 @@ namespace Obbera.InteractableObjects
 		/// Tracks every collider of the same object that is currently inside, so an object with
 		/// several colliders is reported once.
 		/// </summary>
-		private Dictionary<T, List<Collider>> dict = new Dictionary<T, List<Collider>>();
+		private Dictionary<T, List<Collider>> collidersInside = new Dictionary<T, List<Collider>>();
 		
 		public void Init(ITriggerListener<T> triggerListener)
 		{
@@ -87,13 +87,13 @@ namespace Obbera.InteractableObjects
 			return component;
 		}
 
-		private List<Collider> GetEntryFor(T t)
+		private List<Collider> GetEntryFor(T obj)
 		{
-			if(!dict.ContainsKey(t))
+			if(!collidersInside.ContainsKey(obj))
 			{
-				dict.Add(t, new List<Collider>());
+				collidersInside.Add(obj, new List<Collider>());
 			}
-			return dict[t];
+			return collidersInside[obj];
 		}
 	}
 }

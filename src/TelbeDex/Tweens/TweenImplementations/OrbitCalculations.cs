@@ -34,7 +34,7 @@ namespace Obbera.TelbeDex.Tweens.TweenImplementations
     public class OrbitParams
     {
         public float radius = 1f;
-        public Vector3 start = new Vector3(0, 1, 0);
-        public Vector3 axis = new Vector3(0, 0, 1);
+        public Vector3 start = OrbitCalculations.DefaultStart;
+        public Vector3 axis = OrbitCalculations.DefaultAxis;
     }
 }

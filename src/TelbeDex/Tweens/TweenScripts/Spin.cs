@@ -11,7 +11,7 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
 		[SerializeField] private Mode mode;
 		[SerializeField] private bool loops = true;
 		[SerializeField] private float spin = 360; // Degrees
-		[SerializeField] private Vector3 axis = new Vector3(0, 1, 0);
+		[SerializeField] private Vector3 axis = Vector3.up;
 		[SerializeField] private float period = 3;
 		[SerializeField] private int loopsBeforeDelay = 2;
 		[SerializeField] private float delay = 3;
@@ -40,8 +40,8 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
 			// RotateMode.LocalAxisAdd adds the angle to the current local rotation, so a 360 spin
 			// is not collapsed to zero; the inner tween repeats loopsBeforeDelay times per
 			// sequence pass.
-			Tweener spiner = transform.DORotate(axis * spinSigned, period, RotateMode.LocalAxisAdd).SetEase(ease).SetLoops(loopsBeforeDelay);
-			sequence.Append(spiner);
+			Tweener spinner = transform.DORotate(axis * spinSigned, period, RotateMode.LocalAxisAdd).SetEase(ease).SetLoops(loopsBeforeDelay);
+			sequence.Append(spinner);
 			sequence.AppendInterval(delay);
 
 			// -1 makes the sequence repeat forever; otherwise it stops after loopsBeforeDelay

@@ -83,8 +83,7 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
 			Sequence sequence = DOTween.Sequence();
 			sequence.SetRecyclable();
 
-			var tween = GenerateWobbleTween();
-			sequence.Append(tween);
+			sequence.Append(GenerateWobbleTween());
 			sequence.AppendInterval(appendedInterval);
 			// Prepending after appending still places the prepended interval before the wobble, so
 			// one pass is prepended, wobble, appended.
@@ -92,7 +91,7 @@ namespace Obbera.TelbeDex.Tweens.TweenScripts
 
 			sequence.SetLoops(-1);
 
-			this.tween = sequence;
+			tween = sequence;
 		}
 
 		private Tween GenerateWobbleTween()
