@@ -54,10 +54,9 @@ namespace Obbera.IcoBitZip.Customization
 
             // An empty id means no skin was ever chosen, so the default skin is used.
             var skinId = saveData.activeSkinId == string.Empty ? defaultSkin.Id : saveData.activeSkinId;
-            var activeSkin = storeService.GetSkinById(skinId);
             // SetSkin is called directly, skipping the equality check, so the startup skin is
             // always saved and announced.
-            SetSkin(activeSkin);
+            SetSkin(storeService.GetSkinById(skinId));
         }
 
         private void SetSkin(UnlockableSkin skin)

@@ -44,28 +44,28 @@ namespace Obbera.IcoBitZip.GameManagement
         /// </summary>
         private void InitializeDefaultServices()
         {
-            var s = ServiceManager.Instance;
+            var manager = ServiceManager.Instance;
 
-            flags = s.SafeInitializeService<FlagService>();
-            layers = s.SafeInitializeService<LayeringService>();
-            popups = s.SafeInitializeService<PopupService>(s => s.Prepare(flags, layers));
-            eventService = s.SafeInitializeService<EventService>();
-            audioService = s.SafeInitializeService<AudioService>(s => s.Prepare(eventService));
-            persistence = s.SafeInitializeService<PersistenceService>();
+            flags = manager.SafeInitializeService<FlagService>();
+            layers = manager.SafeInitializeService<LayeringService>();
+            popups = manager.SafeInitializeService<PopupService>(s => s.Prepare(flags, layers));
+            eventService = manager.SafeInitializeService<EventService>();
+            audioService = manager.SafeInitializeService<AudioService>(s => s.Prepare(eventService));
+            persistence = manager.SafeInitializeService<PersistenceService>();
 
             // Save must exist before meta, quests, store, customization and the game service,
             // which all receive it in Prepare.
-            save = s.SafeInitializeService<IcoBitZipSaveService>(s => s.Prepare(persistence));
-            meta = s.SafeInitializeService<IcoBitZipMetagameService>(s => s.Prepare(save));
-            quests = s.SafeInitializeService<IcoBitZipQuestService>(s => s.Prepare(save));
-            store = s.SafeInitializeService<IcoBitZipStoreService>(s => s.Prepare(meta, save));
-            customization = s.SafeInitializeService<CustomizationService>(s => s.Prepare(store, save));
-            analytics = s.SafeInitializeService<AnalyticsService>();
+            save = manager.SafeInitializeService<IcoBitZipSaveService>(s => s.Prepare(persistence));
+            meta = manager.SafeInitializeService<IcoBitZipMetagameService>(s => s.Prepare(save));
+            quests = manager.SafeInitializeService<IcoBitZipQuestService>(s => s.Prepare(save));
+            store = manager.SafeInitializeService<IcoBitZipStoreService>(s => s.Prepare(meta, save));
+            customization = manager.SafeInitializeService<CustomizationService>(s => s.Prepare(store, save));
+            analytics = manager.SafeInitializeService<AnalyticsService>();
 
             // The game service comes last among the prepared services because it needs save, meta,
             // quests and analytics already initialized.
-            gameService = s.SafeInitializeService<IcoBitZipGameService>(s => s.Prepare(save, meta, quests, analytics));
-            s.SafeInitializeService<RoomBuilderService>();
+            gameService = manager.SafeInitializeService<IcoBitZipGameService>(s => s.Prepare(save, meta, quests, analytics));
+            manager.SafeInitializeService<RoomBuilderService>();
         }
     }
 }

@@ -55,11 +55,10 @@ namespace Obbera.IcoBitZip.Quests {
         }
         public TimeSpan TimeToNextQuest {
             get {
-                DateTime expirationQues = data.questDate.Value.AddDays(1);
+                DateTime questExpiration = data.questDate.Value.AddDays(1);
                 // Time left until the next local midnight after the quest date. It goes negative
                 // if the day rolled over before Update ran.
-                TimeSpan remainingTime = expirationQues - DateTime.Now;
-                return remainingTime;
+                return questExpiration - DateTime.Now;
             }
         }
         public bool HasFinished => data.questOrbs >= configs.RequiredOrbs;

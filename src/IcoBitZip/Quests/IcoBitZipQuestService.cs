@@ -38,9 +38,9 @@ namespace Obbera.IcoBitZip.Quests {
             this.saveService = saveService;
             saveData = saveService.GetReadonlySaveData().QuestData;
             DailyQuest = new IcoBitZipQuest(saveData.dailyQuest, questConfigs);
-            DailyQuest.ProgressUpdated += Questupdated;
+            DailyQuest.ProgressUpdated += OnQuestUpdated;
         }
-        void Questupdated(IcoBitZipQuest quest) {
+        void OnQuestUpdated(IcoBitZipQuest quest) {
             // The same data object is handed back, so each save writes the quest's live state.
             saveService.OnQuestDataUpdated(saveData);
         }

@@ -5,16 +5,16 @@ namespace Obbera.IcoBitZip.Quests {
     /// Links quest collection to currency: collecting pays the prize into the metagame wallet.
     /// </summary>
     public class QuestCollectResolver {
-        IcoBitZipQuestService questSerice;
+        IcoBitZipQuestService questService;
         IcoBitZipMetagameService metagameService;
-        public QuestCollectResolver(IcoBitZipQuestService questSerice, IcoBitZipMetagameService metagameService) {
-            this.questSerice = questSerice;
+        public QuestCollectResolver(IcoBitZipQuestService questService, IcoBitZipMetagameService metagameService) {
+            this.questService = questService;
             this.metagameService = metagameService;
             // DailyQuest must already exist, so the quest service must be prepared first.
             Init();
         }
         void Init() {
-            questSerice.DailyQuest.Collected += OnQuestCollect;
+            questService.DailyQuest.Collected += OnQuestCollect;
         }
         void OnQuestCollect(IcoBitZipQuest quest) {
             metagameService.GainCurrency(quest.Prize);

@@ -35,13 +35,13 @@ namespace Obbera.IcoBitZip.IngameScene.CameraModule
             cameraState = new(camera, pivot);
 
             // Used whenever no setup's flags select another profile.
-            var defaultConfig = new CameraProfile(cameraState, defaultConfigs);
+            var defaultProfile = new CameraProfile(cameraState, defaultConfigs);
             var includeFlags = setups.Select(s => s.flags).ToArray();
             var invertedFlags = setups.Select(s => s.invertedFlags).ToArray();
             // Setups are turned into profiles in array order, so flags, inverted flags and configs
             // stay aligned by index for the selector.
-            var configs = setups.Select(s => new CameraProfile(cameraState, s.configs)).ToArray();
-            cameraSelector = new(configs, includeFlags, invertedFlags, defaultConfig);
+            var profiles = setups.Select(s => new CameraProfile(cameraState, s.configs)).ToArray();
+            cameraSelector = new(profiles, includeFlags, invertedFlags, defaultProfile);
         }
 
         [Serializable]
@@ -78,9 +78,9 @@ namespace Obbera.IcoBitZip.IngameScene.CameraModule
         /// Reads the active scene, grid and player at construction, so profiles must be built after
         /// the game service has an active scene.
         /// </summary>
-        public CameraProfile(CameraState camera, Configs configs)
+        public CameraProfile(CameraState cameraState, Configs configs)
         {
-            cameraState = camera;
+            this.cameraState = cameraState;
             this.configs = configs;
             Init();
         }

@@ -42,11 +42,11 @@ namespace Obbera.IcoBitZip.IngameScene.PlayerModule
         {
             // Direction components are truncated to int, so only whole steps register; 0.9 counts
             // as 0.
-            Vector2Int vector2Int = new Vector2Int((int)mover.Direction.x, (int)mover.Direction.y);
-            if (vector2Int != direction)
+            Vector2Int newDirection = new Vector2Int((int)mover.Direction.x, (int)mover.Direction.y);
+            if (newDirection != direction)
             {
-                direction = vector2Int;
-                SetDirection(vector2Int);
+                direction = newDirection;
+                SetDirection(newDirection);
             }
         }
 

@@ -103,11 +103,11 @@ namespace Obbera.IcoBitZip.IngameScene.Rooms {
                 for ( int j = minPoint.y; j <= maxPoint.y; j++ ) {
                     // The outer ring gets walls, but the bottom row only does when hasFrontWall is
                     // set, so stacked rooms stay open below.
-                    var cond1 = i == minPoint.x || (hasFrontWall && j == minPoint.y) || i == maxPoint.x || j == maxPoint.y;
+                    var onBorder = i == minPoint.x || (hasFrontWall && j == minPoint.y) || i == maxPoint.x || j == maxPoint.y;
                     // On the top row, the columns from frontHoleStart to frontHoleEnd are left
                     // open to form the exit.
-                    var cond2 = i >= def.frontHoleStart && i <= def.frontHoleEnd && j == maxPoint.y;
-                    if ( cond1 && !cond2) {
+                    var inFrontHole = i >= def.frontHoleStart && i <= def.frontHoleEnd && j == maxPoint.y;
+                    if ( onBorder && !inFrontHole) {
                         SpawnAt(i,j, item);
                     }
                 }

@@ -17,7 +17,6 @@ namespace Obbera.IcoBitZip.IngameScene.Rooms
         [Button]
         public void Load()
         {
-            var dict = preset.Load();
             var importer = new RoomImageLoader(preset);
             data = importer.Load(texture);
         }

@@ -30,12 +30,10 @@ namespace Obbera.IcoBitZip.IngameScene.Rooms
 
             Debug.Log(match);
 
-            int doorRequirement = int.Parse(match);
-
-            def.doorRequirement = doorRequirement;
+            def.doorRequirement = int.Parse(match);
             // The extra cell per axis leaves room for the wall ring around the image. A 4x6 image
             // gives halfSize (3,4).
-            def.halfSize = new Vector2Int(width / 2, height / 2) + Vector2Int.one;;
+            def.halfSize = new Vector2Int(width / 2, height / 2) + Vector2Int.one;
             for ( int i = 0; i < width; i++ ) {
                 for ( int j = 0 ; j < height; j++ ) {
                     var col = texture.GetPixel(i,j);

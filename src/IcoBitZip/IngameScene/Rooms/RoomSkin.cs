@@ -17,9 +17,7 @@ namespace Obbera.IcoBitZip.IngameScene.Rooms
 
         public Dictionary<RoomItem, GameObject> Load() {
             // Each RoomItem may appear only once, since duplicates make ToDictionary throw.
-            var dict = entries.ToDictionary(e => e.item, e => e.prefab);
-
-            return dict;
+            return entries.ToDictionary(e => e.item, e => e.prefab);
         }
     }
 }
